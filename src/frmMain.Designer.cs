@@ -21,6 +21,7 @@ namespace RALVIRIX.ME2.src
         private System.Windows.Forms.ToolStripMenuItem AllItemSelectMenuItem;
         private System.Windows.Forms.PrintDialog printDialog;
         private System.Windows.Forms.TreeView treDirectory;
+        private System.IO.FileSystemWatcher fileWatcher;
 
         private void InitializeComponent()
         {
@@ -44,6 +45,8 @@ namespace RALVIRIX.ME2.src
             this.lstDirectoryIcon = new System.Windows.Forms.ImageList(this.components);
             this.pdcPrintDoc = new System.Drawing.Printing.PrintDocument();
             this.printDialog = new System.Windows.Forms.PrintDialog();
+            this.fileWatcher = new System.IO.FileSystemWatcher();
+            ((System.ComponentModel.ISupportInitialize)(this.fileWatcher)).BeginInit();
             this.splitContainer.Panel1.SuspendLayout();
             this.splitContainer.Panel2.SuspendLayout();
             this.splitContainer.SuspendLayout();
@@ -190,6 +193,14 @@ namespace RALVIRIX.ME2.src
             // 
             this.printDialog.UseEXDialog = true;
             // 
+            // fileWatcher
+            // 
+            this.fileWatcher.SynchronizingObject = this;
+            this.fileWatcher.Changed += new System.IO.FileSystemEventHandler(this.fileWatcher_Changed);
+            this.fileWatcher.Created += new System.IO.FileSystemEventHandler(this.fileWatcher_Changed);
+            this.fileWatcher.Deleted += new System.IO.FileSystemEventHandler(this.fileWatcher_Changed);
+            this.fileWatcher.Renamed += new System.IO.RenamedEventHandler(this.fileWatcher_Changed);
+            // 
             // frmMain
             // 
             resources.ApplyResources(this, "$this");
@@ -199,6 +210,7 @@ namespace RALVIRIX.ME2.src
             this.KeyPreview = true;
             this.Name = "frmMain";
             this.Activated += new System.EventHandler(this.frmMain_Activated);
+            ((System.ComponentModel.ISupportInitialize)(this.fileWatcher)).EndInit();
             this.splitContainer.Panel1.ResumeLayout(false);
             this.splitContainer.Panel2.ResumeLayout(false);
             this.splitContainer.Panel2.PerformLayout();

@@ -97,9 +97,9 @@ namespace RALVIRIX.ME2.src
                 // Clearing first removes the placeholder and any children from an earlier
                 // expansion.
                 node.Nodes.Clear();
-                // The node's FullPath works as a file path because each node's text is a directory
-                // name and the drive node is the root.
-                DirectoryInfo dir = new DirectoryInfo(node.FullPath);
+                // The folder is read from the DirectoryInfo that AddNode keeps in Tag; FullPath
+                // joins the node texts with "\", which is no file path where the root is "/".
+                DirectoryInfo dir = (DirectoryInfo)node.Tag;
 
                 // ディレクトの子を追加
                 foreach (DirectoryInfo info in dir.GetDirectories()) {
@@ -589,7 +589,11 @@ namespace RALVIRIX.ME2.src
                     Thread.Sleep(500);
 
                     // Treeから選択されたフォルダ内のファイルを取得。
-                    string dirPath = treDirectory.SelectedNode.FullPath;
+                    string dirPath = ((DirectoryInfo)treDirectory.SelectedNode.Tag).FullName;
+
+                    // 表示中のフォルダを監視する
+                    fileWatcher.Path = dirPath;
+                    fileWatcher.EnableRaisingEvents = true;
 
                     // 表示するファイル拡張子を指定する
                     string[] filePatterns = { "*.jpg", "*.jpeg", "*.mov" };
