@@ -312,6 +312,7 @@ namespace RALVIRIX.ME2.exif
                 _dataList.Add(sd);
 
                 // 1番目のエリアエントリ件数の取得.
+                data = new byte[2];
                 System.Array.Copy(fileData, seekHead, data, 0, 2);
                 num = BitConverterEx.ToUInt16(data, 0, _isLittleEndian);
 

@@ -193,12 +193,11 @@ namespace RALVIRIX.ME2.exif {
     /// </summary>
     private static PropertyItem GetPropertyItem(string fileName, int exifTag) {
       PropertyItem retPropItem = null;
-      FileStream stream = null;
       Image img = null;
 
       try {
-        stream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
-        img = Image.FromStream(stream);
+        // libgdiplus reads the property items only from a path, not from a stream.
+        img = new Bitmap(fileName);
 
         int index = Array.IndexOf(img.PropertyIdList, exifTag);
         if(0 <= index) {
@@ -210,9 +209,6 @@ namespace RALVIRIX.ME2.exif {
       } finally {
         if(null != img) {
           img.Dispose();
-        }
-        if(null != stream) {
-          stream.Dispose();
         }
       }
       return retPropItem;

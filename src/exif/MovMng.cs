@@ -642,7 +642,7 @@ namespace RALVIRIX.ME2.exif
                 //ファイルを書く
                 Properties.Settings.Default.TmpDirPath = Path.GetTempPath();
 
-                using (BinaryWriter bw = new BinaryWriter(File.OpenWrite(Properties.Settings.Default.TmpDirPath + "\\\\" + Properties.Settings.Default.WaveFileName + number + ".wav")))
+                using (BinaryWriter bw = new BinaryWriter(File.Create(Properties.Settings.Default.TmpDirPath + "\\\\" + Properties.Settings.Default.WaveFileName + number + ".wav")))
                 {
                     bw.Write(waveData);
                     result = true;
@@ -1612,7 +1612,7 @@ namespace RALVIRIX.ME2.exif
                                 }
                             case MDAT_MARKER:
                                 {
-                                    byte[] getMdatSize = new byte[MDAT_SIZE];
+                                    byte[] getMdatSize = new byte[MDAT_SIZE / 2];
                                     Array.Copy(header, index, getMdatSize, 0, MDAT_SIZE / 2);
 
                                     mdat_size = BitConverterEx.ToUInt32(getMdatSize, 0, isLittleEndian);
@@ -1628,7 +1628,7 @@ namespace RALVIRIX.ME2.exif
                                 }
                         }
 
-                        byte[] ftypSize = new byte[MDAT_SIZE];
+                        byte[] ftypSize = new byte[MDAT_SIZE / 2];
                         Array.Copy(header, index, ftypSize, 0, MDAT_SIZE / 2);
 
                         ftyp_size = ftyp_size + BitConverterEx.ToUInt32(ftypSize, 0, isLittleEndian);
@@ -1927,7 +1927,7 @@ namespace RALVIRIX.ME2.exif
                         {
                             if (clipInfo.clipOffset != 0 && clipInfo.clipSize != 0)
                             {
-                                Array.Copy(BitConverterEx.GetBytesInt32(clipInfo.clipOffset - difference, isLittleEndian), 0, exifDataAll, APP1_HEADER + clipInfo.clipPosition, 4);
+                                Array.Copy(BitConverterEx.GetBytesInt32(clipInfo.clipOffset - difference, false), 0, exifDataAll, APP1_HEADER + clipInfo.clipPosition, 4);
 
                                 int size_ = 0;
                                 app1Segment.SetData(exifDataAll, ref size_);
