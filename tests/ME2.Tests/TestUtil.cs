@@ -1,13 +1,98 @@
+using System;
+using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
 
 namespace RALVIRIX.ME2.Tests
 {
-    /// <summary>Reads a form's private designer fields by name.</summary>
+    /// <summary>Reaches the forms' designer fields and drives their message loop.</summary>
     internal static class TestUtil
     {
         public static T Find<T>(object owner, string field)
         {
             return (T)owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(owner);
+        }
+
+        public static object Call(object owner, string method, params object[] args)
+        {
+            return owner.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(owner, args);
+        }
+
+        /// <summary>
+        /// Expands the tree from the root down to dir, as a user would, and selects it; waits
+        /// until the folder's files are registered.
+        /// </summary>
+        public static TreeNode OpenFolder(RALVIRIX.ME2.src.frmMain form, string dir, int fileCount)
+        {
+            TreeView tree = Find<TreeView>(form, "treDirectory");
+            TreeNode node = tree.Nodes[0];
+            foreach (string name in dir.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                node.Expand();
+                node = node.Nodes.Cast<TreeNode>().First(n => n.Text == name);
+            }
+            tree.SelectedNode = node;
+            WaitFor(() => RALVIRIX.ME2.src.ThumbItemMng.GetInstance().GetItemCount() == fileCount);
+            return node;
+        }
+
+        public static string NewDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "me2test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        /// <summary>Pumps the message loop until the condition holds (10 s at most).</summary>
+        public static bool WaitFor(Func<bool> condition)
+        {
+            DateTime end = DateTime.Now.AddSeconds(10);
+            while (!condition())
+            {
+                if (DateTime.Now > end) return false;
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Runs the action that opens a modal form; once a form of that type name shows, hands
+        /// it to inspect, which must close it.
+        /// </summary>
+        public static void WhileShown(string typeName, Action open, Action<Form> inspect)
+        {
+            Exception error = null;
+            bool shown = false;
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == typeName && f.Visible);
+                if (form == null) return;
+                timer.Stop();
+                shown = true;
+                try { inspect(form); }
+                catch (Exception ex) { error = ex; form.Close(); }
+            };
+            timer.Start();
+            try { open(); }
+            finally { timer.Stop(); timer.Dispose(); }
+            if (error != null) throw error;
+            if (!shown) throw new InvalidOperationException(typeName + " was not shown");
+        }
+
+        /// <summary>Runs the action and answers the message box it shows; returns its text.</summary>
+        public static string AnswerMessageBox(Action action, DialogResult answer)
+        {
+            string text = null;
+            WhileShown("MessageBoxForm", action, box =>
+            {
+                text = Find<string>(box, "msgbox_text");
+                box.DialogResult = answer;
+            });
+            return text;
         }
     }
 }
