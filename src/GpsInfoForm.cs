@@ -67,9 +67,9 @@ namespace RALVIRIX.ME2.src
             // lvwGpsInfo
             // 
             this.hdrItem.Text = Resources.GPS_ITEM;
-            this.hdrItem.Width = 100;
+            this.hdrItem.Width = 140;
             this.hdrContents.Text = Resources.GPS_CONTENTS;
-            this.hdrContents.Width = 300;
+            this.hdrContents.Width = 260;
             this.lvwGpsInfo.Columns.AddRange(new ColumnHeader[] { this.hdrItem, this.hdrContents });
             this.lvwGpsInfo.FullRowSelect = true;
             this.lvwGpsInfo.HeaderStyle = ColumnHeaderStyle.Nonclickable;
