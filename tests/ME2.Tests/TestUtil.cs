@@ -15,11 +15,6 @@ namespace RALVIRIX.ME2.Tests
             return (T)owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(owner);
         }
 
-        public static object Call(object owner, string method, params object[] args)
-        {
-            return owner.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(owner, args);
-        }
-
         /// <summary>
         /// Expands the tree from the root down to dir, as a user would, and selects it; waits
         /// until the folder's files are registered.
