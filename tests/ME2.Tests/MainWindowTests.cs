@@ -82,6 +82,16 @@ namespace RALVIRIX.ME2.Tests
         }
 
         [Fact]
+        public void AFileAddedToTheShownFolderAppearsWithoutAnotherClick()
+        {
+            TestFiles.PlainJpeg(_dir, "a.jpg");
+            TestUtil.OpenFolder(_form, _dir, 1);
+
+            TestFiles.PlainJpeg(_dir, "b.jpg");
+            Assert.True(TestUtil.WaitFor(() => _items.GetItemCount() == 2));
+        }
+
+        [Fact]
         public void APathOverTheLimitWarnsAndRegistersNothing()
         {
             string deep = _dir;
