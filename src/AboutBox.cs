@@ -19,8 +19,7 @@ namespace RALVIRIX.ME2.src
         {
             InitializeComponent();
             Assembly assembly = Assembly.GetExecutingAssembly();
-            string title = GetAttribute<AssemblyTitleAttribute>(assembly).Title;
-            this.Text = title;
+            this.Text = GetAttribute<AssemblyTitleAttribute>(assembly).Title;
             this.lblProductName.Text = GetAttribute<AssemblyProductAttribute>(assembly).Product;
             this.lblVersion.Text = "Version " + assembly.GetName().Version.ToString();
             this.lblCopyright.Text = GetAttribute<AssemblyCopyrightAttribute>(assembly).Copyright;

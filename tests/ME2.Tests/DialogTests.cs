@@ -51,24 +51,6 @@ namespace RALVIRIX.ME2.Tests
             return path;
         }
 
-        /// <summary>Runs the action, which must show no message box (one that shows is closed, so nothing hangs).</summary>
-        private static void NoMessageBox(Action action)
-        {
-            string text = null;
-            var timer = new Timer { Interval = 50 };
-            timer.Tick += delegate
-            {
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible);
-                if (box == null) return;
-                text = TestUtil.Find<string>(box, "msgbox_text");
-                box.DialogResult = DialogResult.OK;
-            };
-            timer.Start();
-            try { action(); Application.DoEvents(); }
-            finally { timer.Stop(); timer.Dispose(); }
-            Assert.Null(text);
-        }
-
         [Theory]
         [InlineData("a.jpg")]
         [InlineData("a.mov")]
@@ -102,7 +84,7 @@ namespace RALVIRIX.ME2.Tests
         public void SavedMemoIsReadBackWithTheClipAndSoundKept()
         {
             string path = OpenEditor(1);
-            NoMessageBox(() =>
+            TestUtil.NoMessageBox(() =>
             {
                 Get<RichTextBox>("txtMemo").Text = "memo2 changed";
                 Get<Button>("btnApply").PerformClick();
@@ -123,7 +105,7 @@ namespace RALVIRIX.ME2.Tests
         public void ClosingAfterAnEditAsksBeforeDiscarding()
         {
             OpenEditor(1);
-            NoMessageBox(() => Get<RichTextBox>("txtMemo").Text = "memo2 changed");
+            TestUtil.NoMessageBox(() => Get<RichTextBox>("txtMemo").Text = "memo2 changed");
 
             Assert.Equal(Get<Label>("lblMessage").Text, TestUtil.AnswerMessageBox(_editor.Close, DialogResult.Cancel));
             Assert.True(_editor.Visible);
@@ -155,7 +137,7 @@ namespace RALVIRIX.ME2.Tests
             Assert.Equal(TestFiles.Wave, File.ReadAllBytes(WaveFile));
             Button play = Get<Button>("btnPlaySound");
 
-            NoMessageBox(play.PerformClick);
+            TestUtil.NoMessageBox(play.PerformClick);
             Assert.Equal(Resources.WAV_STOP, play.Text);
             play.PerformClick();
             Assert.Equal(Resources.WAV_PLAY, play.Text);

@@ -125,21 +125,11 @@ namespace RALVIRIX.ME2.Tests
             string[] before = pdfs();
             WithMain(3, form =>
             {
-                string error = null;
-                // A failed print shows a message box; it is closed here so the run cannot hang.
-                using (var guard = new Timer { Interval = 200 })
-                {
-                    guard.Tick += delegate
-                    {
-                        Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
-                        if (box != null) { error = Find<string>(box, "msgbox_text"); box.Close(); }
-                    };
-                    guard.Start();
-                    // OK in the print dialog; PrintingForm then prints and closes itself.
-                    TestUtil.WhileShown("DialogForm", () => Find<ToolStripMenuItem>(form, "PrintMenuItem").PerformClick(),
-                        dialog => ((IButtonControl)dialog.AcceptButton).PerformClick());
-                }
-                Assert.Null(error);
+                // A failed print shows a message box; NoMessageBox closes it, so the run cannot hang.
+                // OK in the print dialog; PrintingForm then prints and closes itself.
+                TestUtil.NoMessageBox(() => TestUtil.WhileShown("DialogForm",
+                    () => Find<ToolStripMenuItem>(form, "PrintMenuItem").PerformClick(),
+                    dialog => ((IButtonControl)dialog.AcceptButton).PerformClick()));
                 Assert.Equal(string.Format(form.strPrntMessage, 3), form.printingFrm.lblPrntMessage.Text);
             });
 

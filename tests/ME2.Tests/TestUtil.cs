@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Xunit;
 
 namespace RALVIRIX.ME2.Tests
 {
@@ -76,6 +77,24 @@ namespace RALVIRIX.ME2.Tests
             finally { timer.Stop(); timer.Dispose(); }
             if (error != null) throw error;
             if (!shown) throw new InvalidOperationException(typeName + " was not shown");
+        }
+
+        /// <summary>Runs the action, which must show no message box (one that shows is closed, so nothing hangs).</summary>
+        public static void NoMessageBox(Action action)
+        {
+            string text = null;
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible);
+                if (box == null) return;
+                text = Find<string>(box, "msgbox_text");
+                box.DialogResult = DialogResult.OK;
+            };
+            timer.Start();
+            try { action(); Application.DoEvents(); }
+            finally { timer.Stop(); timer.Dispose(); }
+            Assert.Null(text);
         }
 
         /// <summary>Runs the action and answers the message box it shows; returns its text.</summary>
