@@ -1,10 +1,17 @@
 using System;
+using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
+
+namespace System.Runtime.CompilerServices
+{
+    /// <summary>C# 9 runs a method with this attribute when the module loads; net48 does not define it.</summary>
+    internal sealed class ModuleInitializerAttribute : Attribute { }
+}
 
 namespace RALVIRIX.ME2.Tests
 {
@@ -14,6 +21,20 @@ namespace RALVIRIX.ME2.Tests
         public static T Find<T>(object owner, string field)
         {
             return (T)owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(owner);
+        }
+
+        /// <summary>
+        /// Mono's settings provider reads the exe-level settings from the entry assembly's .config: the program's
+        /// own App.config (ME2.exe.config) when it runs, the test host's here. Before any test reads a setting,
+        /// it is pointed at the program's, so that settings are saved and read back as they are for the program.
+        /// </summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void UseProgramConfig()
+        {
+            SettingsProvider provider = RALVIRIX.ME2.Properties.Settings.Default.Providers["LocalFileSettingsProvider"];
+            object impl = Find<object>(provider, "impl");
+            impl.GetType().GetMethod("CreateExeMap", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(impl, null);
+            Find<ExeConfigurationFileMap>(impl, "exeMapCurrent").ExeConfigFilename = typeof(RALVIRIX.ME2.src.frmMain).Assembly.Location + ".config";
         }
 
         /// <summary>
