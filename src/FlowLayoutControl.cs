@@ -404,7 +404,7 @@ namespace RALVIRIX.ME2.src
                         //call program from extension
                         if (0 < (ret & (int)HitInfo.DispFile))
                         {
-                            Process.Start(Path.GetFullPath(thumbItem.Data.FullPath));
+                            Program.OpenFile(Path.GetFullPath(thumbItem.Data.FullPath));
                         }
                         if (0 < (ret & (int)HitInfo.DispGpsInfoDlg))
                         {

@@ -19,6 +19,22 @@ namespace RALVIRIX.ME2.src
         }
 
         /// <summary>
+        /// Opens the file with the desktop's application. Mono's Process.Start of a document tries to run the file
+        /// itself and never reaches the desktop opener, so under Mono xdg-open is started for it.
+        /// </summary>
+        internal static void OpenFile(string path)
+        {
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                Process.Start("xdg-open", "\"" + path + "\"");
+            }
+            else
+            {
+                Process.Start(path);
+            }
+        }
+
+        /// <summary>
         /// Because of Conditional("DEBUG"), calls to this method are dropped from non-DEBUG builds,
         /// so it can never change the language of a release build. Main does not call it.
         /// </summary>

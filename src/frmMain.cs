@@ -374,7 +374,7 @@ namespace RALVIRIX.ME2.src
             if (fileNames.Length > 0)
             {
                  // Only the first selected file is opened with its associated application.
-                 System.Diagnostics.Process.Start(fileNames[0]);
+                 Program.OpenFile(fileNames[0]);
             }
         }
 

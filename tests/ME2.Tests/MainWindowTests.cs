@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -117,6 +118,29 @@ namespace RALVIRIX.ME2.Tests
 
             ClickMenu("AllItemSelectMenuItem");
             Assert.Equal(2, _items.GetSelectedFiles().Length);
+        }
+
+        [Fact]
+        public void OpenHandsTheSelectedFileToTheDesktopOpener()
+        {
+            string file = TestFiles.PlainJpeg(_dir, "a.jpg");
+            // A recording xdg-open, first on PATH, writes the argument it was given.
+            string bin = Directory.CreateDirectory(Path.Combine(_dir, "bin")).FullName, record = Path.Combine(_dir, "opened");
+            File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\nprintf '%s' \"$1\" > '" + record + "'\n");
+            Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
+            try
+            {
+                TestUtil.OpenFolder(_form, _dir, 1);
+                ClickMenu("AllItemSelectMenuItem");
+                ClickMenu("OpenMenuItem");
+                Assert.True(TestUtil.WaitFor(() => File.Exists(record) && File.ReadAllText(record) == file));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
         }
 
         [Fact]
