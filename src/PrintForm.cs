@@ -39,6 +39,8 @@ namespace RALVIRIX.ME2.src
             Init();
             this.CreatePrintPage = callBackMethod;
             this._printDocument = pDoc;
+            // A plain controller, so that the preview pane wraps its own (see frmMain.PreviewMenuItem_Click).
+            _printDocument.PrintController = new StandardPrintController();
             ppcPrintPreview.Document = _printDocument;
         }
 
@@ -341,6 +343,9 @@ namespace RALVIRIX.ME2.src
             // 印刷設定ダイアログをひらく
             if (printDialog.ShowDialog() == DialogResult.OK)
             {
+                // Mono's PrintDialog wraps the controller in a PrintControllerWithStatusDialog on OK; the preview
+                // pane would reuse it after printing (see frmMain.PreviewMenuItem_Click).
+                printDialog.Document.PrintController = new StandardPrintController();
                 ((frmMain) this.Owner).printingFrm = new PrintingForm(printDialog);
 
                 ((frmMain)this.Owner).printingFrm.Owner = this;

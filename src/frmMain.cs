@@ -475,6 +475,11 @@ namespace RALVIRIX.ME2.src
             try {
                 CreatePrintPage();
 
+                // Mono's preview control prints into the document's controller when it already is a
+                // PrintControllerWithStatusDialog: an earlier preview's, or the one Mono's PrintDialog wraps around
+                // it on OK, whose window the printing thread owns (showing it again hangs). A plain controller
+                // makes each preview wrap its own.
+                pdcPrintDoc.PrintController = new StandardPrintController();
                 dlgPrintPreview.Document = pdcPrintDoc;
                 dlgPrintPreview.ShowDialog();
             } catch (Exception ex) {

@@ -142,6 +142,37 @@ namespace RALVIRIX.ME2.Tests
             Assert.Equal(3, Regex.Matches(text, @"/Type\s*/Page\b(?!s)").Count);
         }
 
+        /// <summary>Opens File > Preview and returns the number of pages its preview control produced.</summary>
+        private static int Preview(frmMain form)
+        {
+            int pages = 0;
+            TestUtil.WhileShown("PrintPreviewDialog", () => Find<ToolStripMenuItem>(form, "PreviewMenuItem").PerformClick(), dialog =>
+            {
+                var controller = Find<PreviewPrintController>(((PrintPreviewDialog)dialog).PrintPreviewControl, "controller");
+                TestUtil.WaitFor(() => (pages = controller.GetPreviewPageInfo().Length) > 0);
+                dialog.Close();
+            });
+            return pages;
+        }
+
+        [Fact]
+        public void EachPreviewShowsThePagesAfterAnEarlierPreviewOrPrint()
+        {
+            Settings.Default.PrintImageNum = 1;
+            // A preview that hangs blocks this thread for good; the run then ends as failed instead of stalling.
+            using (new System.Threading.Timer(_ => Environment.FailFast("a print preview hung"), null, 60000, System.Threading.Timeout.Infinite))
+            {
+                WithMain(2, form =>
+                {
+                    Assert.Equal(new[] { 2, 2 }, new[] { Preview(form), Preview(form) });
+                    TestUtil.NoMessageBox(() => TestUtil.WhileShown("DialogForm",
+                        () => Find<ToolStripMenuItem>(form, "PrintMenuItem").PerformClick(),
+                        dialog => ((IButtonControl)dialog.AcceptButton).PerformClick()));
+                    Assert.Equal(2, Preview(form));
+                });
+            }
+        }
+
         [Theory]
         [InlineData(4, 2, true)]
         [InlineData(3, 1, false)]
