@@ -21,7 +21,7 @@ namespace RALVIRIX.ME2.Tests
 
         public void Dispose()
         {
-            _form.Dispose();
+            TestUtil.DisposeMain(_form);
             Directory.Delete(_dir, true);
         }
 

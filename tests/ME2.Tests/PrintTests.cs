@@ -50,12 +50,17 @@ namespace RALVIRIX.ME2.Tests
         private void WithMain(int count, Action<frmMain> use)
         {
             Jpegs(count);
-            using (var form = new frmMain())
+            var form = new frmMain();
+            try
             {
                 form.Show();
                 TestUtil.OpenFolder(form, _dir, count);
                 Find<ToolStripMenuItem>(form, "AllItemSelectMenuItem").PerformClick();
                 use(form);
+            }
+            finally
+            {
+                TestUtil.DisposeMain(form);
             }
         }
 

@@ -55,6 +55,19 @@ namespace RALVIRIX.ME2.Tests
             return node;
         }
 
+        /// <summary>
+        /// Disposes the main window with its folder watcher stopped and once its tile loader thread has ended: a
+        /// watcher event (the test folder is deleted next) or a loader that comes after the window is gone works
+        /// on a disposed control, and its exception ends the test host.
+        /// </summary>
+        public static void DisposeMain(RALVIRIX.ME2.src.frmMain form)
+        {
+            Find<FileSystemWatcher>(form, "fileWatcher").EnableRaisingEvents = false;
+            var tiles = Find<RALVIRIX.ME2.src.FlowLayoutControl>(form, "flwPicture");
+            WaitFor(() => Find<Thread>(tiles, "_thread") == null || !Find<Thread>(tiles, "_thread").IsAlive);
+            form.Dispose();
+        }
+
         public static string NewDir()
         {
             string dir = Path.Combine(Path.GetTempPath(), "me2test-" + Guid.NewGuid().ToString("N"));
