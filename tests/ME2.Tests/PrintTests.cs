@@ -121,6 +121,17 @@ namespace RALVIRIX.ME2.Tests
             Assert.Equal(Color.Yellow.ToArgb(), data.MemoBackColor.ToArgb());
         }
 
+        /// <summary>
+        /// File > Print, OK in the print dialog; PrintingForm then prints and closes itself. A failed print shows a
+        /// message box; NoMessageBox closes it, so the run cannot hang.
+        /// </summary>
+        private static void Print(frmMain form)
+        {
+            TestUtil.NoMessageBox(() => TestUtil.WhileShown("DialogForm",
+                () => Find<ToolStripMenuItem>(form, "PrintMenuItem").PerformClick(),
+                dialog => ((IButtonControl)dialog.AcceptButton).PerformClick()));
+        }
+
         [Fact]
         public void PrintSendsEverySelectedImageToThePrinterAndShowsThePageNumber()
         {
@@ -130,11 +141,7 @@ namespace RALVIRIX.ME2.Tests
             string[] before = pdfs();
             WithMain(3, form =>
             {
-                // A failed print shows a message box; NoMessageBox closes it, so the run cannot hang.
-                // OK in the print dialog; PrintingForm then prints and closes itself.
-                TestUtil.NoMessageBox(() => TestUtil.WhileShown("DialogForm",
-                    () => Find<ToolStripMenuItem>(form, "PrintMenuItem").PerformClick(),
-                    dialog => ((IButtonControl)dialog.AcceptButton).PerformClick()));
+                Print(form);
                 Assert.Equal(string.Format(form.strPrntMessage, 3), form.printingFrm.lblPrntMessage.Text);
             });
 
@@ -170,9 +177,7 @@ namespace RALVIRIX.ME2.Tests
                 WithMain(2, form =>
                 {
                     Assert.Equal(new[] { 2, 2 }, new[] { Preview(form), Preview(form) });
-                    TestUtil.NoMessageBox(() => TestUtil.WhileShown("DialogForm",
-                        () => Find<ToolStripMenuItem>(form, "PrintMenuItem").PerformClick(),
-                        dialog => ((IButtonControl)dialog.AcceptButton).PerformClick()));
+                    Print(form);
                     Assert.Equal(2, Preview(form));
                 });
             }
