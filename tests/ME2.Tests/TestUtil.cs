@@ -64,7 +64,11 @@ namespace RALVIRIX.ME2.Tests
         {
             Find<FileSystemWatcher>(form, "fileWatcher").EnableRaisingEvents = false;
             var tiles = Find<RALVIRIX.ME2.src.FlowLayoutControl>(form, "flwPicture");
-            WaitFor(() => Find<Thread>(tiles, "_thread") == null || !Find<Thread>(tiles, "_thread").IsAlive);
+            WaitFor(() =>
+            {
+                Thread loader = Find<Thread>(tiles, "_thread");
+                return loader == null || !loader.IsAlive;
+            });
             form.Dispose();
         }
 
