@@ -213,8 +213,8 @@ namespace RALVIRIX.ME2.exif
 		/// <Parms>array1 array1 and array2 are compared.</parms>
 		/// <returns> /True is returned if they are equal.</returns>
 		private bool ArrayEqual(Array array1, Array array2) {
-			bool bResult = true;
-			// Arrays of different lengths are not compared, and bResult stays true for them.
+			// Arrays of different lengths are not equal.
+			bool bResult = array1.Length == array2.Length;
 			if (array1.Length == array2.Length) {
 				for (int i=0;i<array1.Length;i++) {
 					// Elements are compared as boxed values with Equals, so the byte values are

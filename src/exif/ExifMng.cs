@@ -52,9 +52,9 @@ namespace RALVIRIX.ME2.exif {
           using(Bitmap bitmap = (Bitmap)Image.FromStream(stream)) {
             if(bitmap.PropertyItems.Length > 0) {
               // The first existing item is reused as a template because PropertyItem has no public
-              // constructor; only Id, Value and Len are replaced, so Type is whatever that item
-              // had.
+              // constructor; its Id, Type, Value and Len are replaced.
               PropertyItem item = bitmap.PropertyItems[0];
+              item.Type = PropertyTagTypeASCII;
               string prgName = Assembly.GetExecutingAssembly().GetName().Name + " version" + Assembly.GetExecutingAssembly().GetName().Version.ToString();
               string updateDate = DateTime.Now.ToString(@"yyyy:MM:dd HH:mm:ss");
 
@@ -96,11 +96,10 @@ namespace RALVIRIX.ME2.exif {
       PropertyItem item = GetPropertyItem(fileName, EXIF_TAG_GPS_LAT);
 
       if(item != null) {
-        // The first two rationals are divided as integers, so fractions are dropped: 45/1 gives 45
-        // but 4530/100 gives 45. The third is divided as doubles; a zero denominator gives
-        // infinity or NaN there.
-        double degree = BitConverter.ToUInt32(item.Value, 0) / BitConverter.ToUInt32(item.Value, 4);
-        double minute = BitConverter.ToUInt32(item.Value, 8) / BitConverter.ToUInt32(item.Value, 12);
+        // Each rational is divided as doubles, so 4530/100 minutes give 45.3; a zero denominator
+        // (no fix) gives infinity or NaN.
+        double degree = (double)BitConverter.ToUInt32(item.Value, 0) / (double)BitConverter.ToUInt32(item.Value, 4);
+        double minute = (double)BitConverter.ToUInt32(item.Value, 8) / (double)BitConverter.ToUInt32(item.Value, 12);
         double second = (double)BitConverter.ToUInt32(item.Value, 16) / (double)BitConverter.ToUInt32(item.Value, 20);
 
         // Example: degrees 35/1, minutes 41/1, seconds 2250/100 give "35°41' 22.5" ".
@@ -125,8 +124,8 @@ namespace RALVIRIX.ME2.exif {
       PropertyItem item = GetPropertyItem(fileName, EXIF_TAG_GPS_LONG);
 
       if(item != null) {
-        double degree = BitConverter.ToUInt32(item.Value, 0) / BitConverter.ToUInt32(item.Value, 4);
-        double minute = BitConverter.ToUInt32(item.Value, 8) / BitConverter.ToUInt32(item.Value, 12);
+        double degree = (double)BitConverter.ToUInt32(item.Value, 0) / (double)BitConverter.ToUInt32(item.Value, 4);
+        double minute = (double)BitConverter.ToUInt32(item.Value, 8) / (double)BitConverter.ToUInt32(item.Value, 12);
         double second = (double)BitConverter.ToUInt32(item.Value, 16) / (double)BitConverter.ToUInt32(item.Value, 20);
 
         longitude = new System.Text.StringBuilder().Append(degree.ToString()).Append("°").Append(minute.ToString()).Append("' ").Append(second.ToString()).Append(@""" ").ToString();
@@ -150,8 +149,9 @@ namespace RALVIRIX.ME2.exif {
           dateTimeOriginal = DateTime.ParseExact(dateTime, "yyyy:MM:dd HH:mm:ss", null);
         } catch(FormatException) {
           // Fallback for strings ParseExact rejects: splits on ':' and ' ' and builds the date
-          // from the first six parts. int.Parse or the DateTime constructor can still throw here.
-          string[] sp = dateTime.Split(':', ' ');
+          // from the first six parts. An unknown date written as blanks gives no parts and keeps
+          // the default; int.Parse or the DateTime constructor can still throw here.
+          string[] sp = dateTime.Split(new char[] { ':', ' ' }, StringSplitOptions.RemoveEmptyEntries);
 
           if(5 < sp.Length) {
             dateTimeOriginal = new DateTime(int.Parse(sp[0]), int.Parse(sp[1]), int.Parse(sp[2]), int.Parse(sp[3]), int.Parse(sp[4]), int.Parse(sp[5]));

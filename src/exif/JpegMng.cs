@@ -186,7 +186,11 @@ namespace RALVIRIX.ME2.exif
             int totalSizeExif = 0;
             int totalSize = 0;
             //読み込み時
-            List<Segment> segments = SplitJpegFile(data.FullPath);
+            List<Segment> segments = SplitJpegFile(data.FullPath, true);
+            if (segments == null)
+            {
+                return false;
+            }
             List<Segment> rmetaSegments =
                 segments.FindAll(v => (v.Marker == 0xffe5));
 
@@ -306,6 +310,8 @@ namespace RALVIRIX.ME2.exif
                             entryNum = BitConverterEx.ToUInt16(data, 0, isLittleEndian);
                             textMemo = segment.GetMemoData();
                             soundMemoInfo = GetSoundInfoList(segment, isLittleEndian);
+                            // Page numbers count the segments after this one, as in GetMemoData.
+                            segments.Remove(segment);
                             break;
                         }
                     }
@@ -531,7 +537,7 @@ namespace RALVIRIX.ME2.exif
 
         /// <summary> jpegヘッダーファイル取得</summary>
         /// <param name="fileName">読み込みファイル名</param>
-        private static List<Segment> SplitJpegFile(String fileName)
+        private static List<Segment> SplitJpegFile(String fileName, bool isSave = false)
         {
             bool isLoop = true;
             List<Segment> segments = null;
@@ -570,9 +576,20 @@ namespace RALVIRIX.ME2.exif
                         }
                     }
                 }
+                // A segment cut short by the end of the file ends the scan past the end, and one
+                // that is not a marker ends it early; neither list holds the whole file.
+                if (isSave && head != fileData.Length)
+                {
+                    segments = null;
+                }
             }
             catch (Exception)
             {
+                // SaveMemo gets no list, so it never rewrites the file from the segments read so far.
+                if (isSave)
+                {
+                    segments = null;
+                }
             }
             return segments;
         }
@@ -955,6 +972,7 @@ namespace RALVIRIX.ME2.exif
             catch (IOException ex)
             {
                 MessageBox.Show(ex.Message);
+                File.Delete(path);
                 return null;
             }
 
@@ -1081,7 +1099,12 @@ namespace RALVIRIX.ME2.exif
                     {
                         try
                         {
-                            ret = new Bitmap(picStream);
+                            // The stream is closed here, so the clip is copied into a bitmap that
+                            // does not read from it later.
+                            using (Bitmap picture = new Bitmap(picStream))
+                            {
+                                ret = new Bitmap(picture);
+                            }
                             picStream.Close();
                         }
                         catch (Exception ex)

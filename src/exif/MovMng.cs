@@ -223,7 +223,11 @@ namespace RALVIRIX.ME2.exif
             int difference = 0, handleMinus = 0, handlePlus = 0;
 
             //引数のパスからセグメント生成
-            List<Segment> segments = SplitMovFile(data.FullPath);
+            List<Segment> segments = SplitMovFile(data.FullPath, true);
+            if (segments == null)
+            {
+                return false;
+            }
 
             //Udtaセグメントのデータを取得
             List<Segment> udtaSegmentList = GetUdtaSegments(segments);
@@ -389,6 +393,8 @@ namespace RALVIRIX.ME2.exif
                             textMemo = segment.GetMemoData();
                             //音声メモ情報格納
                             soundMemoInfo = GetSoundInfoList(segment, isLittleEndian);
+                            // Page numbers count the segments after this one, as in GetMemoData.
+                            udtaSegmentList.Remove(segment);
                             break;
                         }
                     }
@@ -424,6 +430,7 @@ namespace RALVIRIX.ME2.exif
                         //イメージから画像を生成
                         Bitmap backImage = new Bitmap(ms);
                         returnImage = new Bitmap(backImage, AdjustImageSize(baseSize, backImage.Size));
+                        backImage.Dispose();
                         ms.Close();
                     }
                 }
@@ -451,7 +458,12 @@ namespace RALVIRIX.ME2.exif
                     using (MemoryStream ms = new MemoryStream(bytedata))
                     {
                         //イメージから画像を生成
-                        returnImage = new Bitmap(ms);
+                        // The stream is closed here, so the image is copied into a bitmap that
+                        // does not read from it later.
+                        using (Bitmap image = new Bitmap(ms))
+                        {
+                            returnImage = new Bitmap(image);
+                        }
                         ms.Close();
                     }
                 }
@@ -521,7 +533,7 @@ namespace RALVIRIX.ME2.exif
         /// </summary>
         /// <param name="fileName">ファイル名(フルパス)</param>
         /// <returns>分割したセグメント</returns>
-        private static List<Segment> SplitMovFile(string fileName)
+        private static List<Segment> SplitMovFile(string fileName, bool isSave = false)
         {
             bool isLoop = true;
             List<Segment> list = null;
@@ -549,6 +561,12 @@ namespace RALVIRIX.ME2.exif
                                 {
                                     list.Add(currentSegment);
                                 }
+                                else
+                                {
+                                    // A rejected atom, e.g. one cut short by the end of the file,
+                                    // leaves i in place, so the scan ends here.
+                                    throw new ArgumentOutOfRangeException("fileData");
+                                }
                                 i--;
                                 break;
                             }
@@ -559,6 +577,11 @@ namespace RALVIRIX.ME2.exif
             catch (Exception ex)
             {
                 Console.Out.Write(ex.Message);
+                // SaveMemo gets no list, so it never rewrites the file from the atoms read so far.
+                if (isSave)
+                {
+                    list = null;
+                }
             }
             return list;
         }
@@ -663,12 +686,14 @@ namespace RALVIRIX.ME2.exif
             //テンポラリファイル
             string tmpFileName = Path.GetTempFileName();
             File.Copy(fileName, tmpFileName, true);
+            bool isTruncated = false;
 
             try
             {
                 using (FileStream fileStream = File.OpenWrite(fileName))
                 {
                     fileStream.SetLength(0);
+                    isTruncated = true;
                     using (BinaryWriter bw = new BinaryWriter(fileStream))
                     {
                         segments.ForEach(
@@ -695,6 +720,11 @@ namespace RALVIRIX.ME2.exif
             {
                 result = false;
                 Console.Out.Write(exp.Message);
+                // A file that was already truncated is restored from the copy.
+                if (isTruncated)
+                {
+                    File.Copy(tmpFileName, fileName, true);
+                }
             }
             finally
             {
@@ -1860,7 +1890,12 @@ namespace RALVIRIX.ME2.exif
             {
                 try
                 {
-                    image = new Bitmap(ms);
+                    // The stream is closed here, so the clip is copied into a bitmap that does not
+                    // read from it later.
+                    using (Bitmap clip = new Bitmap(ms))
+                    {
+                        image = new Bitmap(clip);
+                    }
                     ms.Close();
                     return image;
                 }
@@ -2112,8 +2147,8 @@ namespace RALVIRIX.ME2.exif
                 byte[] denominator3 = new byte[MDAT_SIZE / 2];
                 Array.Copy(value, 20, denominator3, 0, MDAT_SIZE / 2);
 
-                double h = BitConverterEx.ToInt32(array, 0, isLittleEndian) / BitConverterEx.ToInt32(denominator, 0, isLittleEndian);
-                double m = BitConverterEx.ToInt32(numerator, 0, isLittleEndian) / BitConverterEx.ToInt32(denominator2, 0, isLittleEndian);
+                double h = (double)BitConverterEx.ToInt32(array, 0, isLittleEndian) / (double)BitConverterEx.ToInt32(denominator, 0, isLittleEndian);
+                double m = (double)BitConverterEx.ToInt32(numerator, 0, isLittleEndian) / (double)BitConverterEx.ToInt32(denominator2, 0, isLittleEndian);
                 double s = (double)BitConverterEx.ToInt32(numerator2, 0, isLittleEndian) / (double)BitConverterEx.ToInt32(denominator3, 0, isLittleEndian);
 
                 lat = sb.Append(h.ToString()).Append("°").Append(m.ToString()).Append("' ").Append(s.ToString()).Append("\" ").ToString();
@@ -2173,8 +2208,8 @@ namespace RALVIRIX.ME2.exif
                 byte[] denominator3 = new byte[MDAT_SIZE / 2];
                 Array.Copy(value, 20, denominator3, 0, MDAT_SIZE / 2);
 
-                double h = BitConverterEx.ToInt32(array, 0, isLittleEndian) / BitConverterEx.ToInt32(denominator, 0, isLittleEndian);
-                double m = BitConverterEx.ToInt32(numerator, 0, isLittleEndian) / BitConverterEx.ToInt32(denominator2, 0, isLittleEndian);
+                double h = (double)BitConverterEx.ToInt32(array, 0, isLittleEndian) / (double)BitConverterEx.ToInt32(denominator, 0, isLittleEndian);
+                double m = (double)BitConverterEx.ToInt32(numerator, 0, isLittleEndian) / (double)BitConverterEx.ToInt32(denominator2, 0, isLittleEndian);
                 double s = (double)BitConverterEx.ToInt32(numerator2, 0, isLittleEndian) / (double)BitConverterEx.ToInt32(denominator3, 0, isLittleEndian);
 
                 lon = sb.Append(h.ToString()).Append("°").Append(m.ToString()).Append("' ").Append(s.ToString()).Append("\" ").ToString();
@@ -2247,7 +2282,7 @@ namespace RALVIRIX.ME2.exif
                 }
                 catch (FormatException)
                 {
-                    string[] datetime = str.Split(new char[] { ':', ' ' });
+                    string[] datetime = str.Split(new char[] { ':', ' ' }, StringSplitOptions.RemoveEmptyEntries);
 
                     if (5 < datetime.Length)
                     {
@@ -2303,6 +2338,7 @@ namespace RALVIRIX.ME2.exif
                 int entry = 0;
                 int dataTimeOffset = 0;
                 int softTagOffset = 0;
+                int softTagCount = 0;
                 bool isLittleEndian = true;
                 byte[] tiffHeader = new byte[0];
                 byte[] byteData = new byte[2];
@@ -2333,6 +2369,8 @@ namespace RALVIRIX.ME2.exif
                     {
                         Array.Copy(exifData, pos, elementsOffset, 0, 4);
                         softTagOffset = BitConverterEx.ToInt32(elementsOffset, 0, isLittleEndian);
+                        Array.Copy(exifData, pos - 4, elementsOffset, 0, 4);
+                        softTagCount = BitConverterEx.ToInt32(elementsOffset, 0, isLittleEndian);
                     }
                     else if (tag == 0x0132)
                     {
@@ -2351,7 +2389,12 @@ namespace RALVIRIX.ME2.exif
                     byte[] software = new byte[0];
                     software = Encoding.Default.GetBytes(softwareVersion + "\0");
 
-                    Array.Copy(software, 0, exifDataValue, softTagOffset, software.Length);
+                    // The name is written in place, so it is left unchanged when it is longer than
+                    // the stored value.
+                    if (software.Length <= softTagCount)
+                    {
+                        Array.Copy(software, 0, exifDataValue, softTagOffset, software.Length);
+                    }
                 }
 
                 if (dataTimeOffset != 0)

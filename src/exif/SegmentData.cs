@@ -25,7 +25,7 @@ namespace RALVIRIX.ME2.exif {
       _size = size;
 
       // サイズオーバーチェック
-      if(size <= fileData.Length) {
+      if(index + size <= fileData.Length) {
         System.Array.Copy(fileData, index, _data, 0, size);
         index += size;
       } else {

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Windows.Forms;
 using RALVIRIX.ME2.exif;
 using RALVIRIX.ME2.Properties;
@@ -67,6 +68,26 @@ namespace RALVIRIX.ME2.Tests
                     Resources.GPS_DAY + "=" + new DateTime(2020, 1, 2, 3, 4, 5),
                     Resources.GPS_USER + "=ME2 test",
                 }, rows);
+            }
+        }
+
+        [Theory]
+        [InlineData("a.jpg")]
+        [InlineData("a.mov")]
+        public void GpsDialogShowsFractionalMinutesAndLeavesABlankDateUnknown(string name)
+        {
+            bool mov = name.EndsWith(".mov");
+            string path = mov ? TestFiles.FullMov(_dir, name) : TestFiles.FullJpeg(_dir, name);
+            // Latitude minutes 4122/100 instead of 41/1 (the movie's TIFF is big-endian, the JPEG's
+            // little-endian), and the date in blanks, as cameras write an unknown one.
+            TestFiles.Patch(path, mov ? new byte[] { 0, 0, 0, 41, 0, 0, 0, 1 } : new byte[] { 41, 0, 0, 0, 1, 0, 0, 0 },
+                            mov ? new byte[] { 0, 0, 0x10, 0x1A, 0, 0, 0, 100 } : new byte[] { 0x1A, 0x10, 0, 0, 100, 0, 0, 0 });
+            TestFiles.Patch(path, Encoding.ASCII.GetBytes("2020:01:02 03:04:05"), Encoding.ASCII.GetBytes("    :  :     :  :  "));
+            using (var form = new GpsInfoForm(path))
+            {
+                var rows = TestUtil.Find<ListView>(form, "lvwGpsInfo").Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text).ToList();
+                Assert.Equal("N:35°41.22' 22.5\" E:139°45' 0\" ", rows[0]);
+                Assert.Equal(mov ? new DateTime().ToString() : string.Empty, rows[2]);
             }
         }
 

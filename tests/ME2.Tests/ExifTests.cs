@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Threading.Tasks;
 using RALVIRIX.ME2.exif;
 using Xunit;
 
@@ -47,6 +48,60 @@ namespace RALVIRIX.ME2.Tests
             MovMng.CreateWaveFile(TestFiles.FullMov(_dir, "a.mov"));
             Assert.Equal(TestFiles.Wave, File.ReadAllBytes(wave));
             File.Delete(wave);
+        }
+
+        [Theory]
+        [InlineData("a.jpg")]
+        [InlineData("a.mov")]
+        public void MemoInfoFindsTheSoundInTheSegmentAfterTheMemo(string name)
+        {
+            bool mov = name.EndsWith(".mov");
+            string path = mov ? TestFiles.FullMov(_dir, name) : TestFiles.FullJpeg(_dir, name);
+            int entryNum = 0;
+            List<string[]> texts = new List<string[]>();
+            List<int[]> sound = new List<int[]>();
+            if (mov)
+            {
+                MovMng.GetMemoInfo(path, ref entryNum, ref texts, ref sound);
+            }
+            else
+            {
+                JpegMng.GetMemoInfo(path, ref entryNum, ref texts, ref sound);
+            }
+            Assert.Equal(2, entryNum);
+            Assert.Equal(new[] { 1, 0 }, sound.ConvertAll(s => s[0]));
+        }
+
+        [Theory]
+        [InlineData("a.jpg")]
+        [InlineData("a.mov")]
+        public void SavingAFileCutShortInItsSoundMemoLeavesItAsItWas(string name)
+        {
+            bool mov = name.EndsWith(".mov");
+            string path = mov ? TestFiles.FullMov(_dir, name) : TestFiles.FullJpeg(_dir, name);
+            byte[] data = File.ReadAllBytes(path);
+            data = TestFiles.Sub(data, 0, FindRiff(data) + 20);
+            File.WriteAllBytes(path, data);
+
+            bool saved = true;
+            // The movie's scan used to stay on the cut atom for ever, so it runs with a time limit.
+            Assert.True(Task.Run(() =>
+            {
+                src.MemoData memo = mov ? MovMng.GetMemoData(path) : JpegMng.GetMemoData(path);
+                saved = mov ? MovMng.SaveMemo(memo, LongerMemo) : JpegMng.SaveMemo(memo, LongerMemo);
+            }).Wait(10000));
+            Assert.False(saved);
+            Assert.Equal(data, File.ReadAllBytes(path));
+        }
+
+        private static int FindRiff(byte[] data)
+        {
+            int i = 0;
+            while (System.Text.Encoding.ASCII.GetString(data, i, 4) != "RIFF")
+            {
+                i++;
+            }
+            return i;
         }
 
         [Fact]

@@ -241,6 +241,21 @@ namespace RALVIRIX.ME2.Tests
             return data;
         }
 
+        /// <summary>Replaces the first run of bytes equal to from in the file with to, of the same length.</summary>
+        internal static void Patch(string path, byte[] from, byte[] to)
+        {
+            byte[] data = File.ReadAllBytes(path);
+            for (int i = 0; ; i++)
+            {
+                if (System.Linq.Enumerable.SequenceEqual(Sub(data, i, from.Length), from))
+                {
+                    Array.Copy(to, 0, data, i, to.Length);
+                    File.WriteAllBytes(path, data);
+                    return;
+                }
+            }
+        }
+
         internal static byte[] Sub(byte[] data, int start, int length = -1)
         {
             byte[] result = new byte[length < 0 ? data.Length - start : length];
