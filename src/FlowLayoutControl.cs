@@ -221,19 +221,23 @@ namespace RALVIRIX.ME2.src
                 //if drawing mode then drawing
                 if (_isScroll == false && _isDrawStop == false)
                 {
-                    // A loader that is still running is left alone. _isRedraw makes it invalidate
-                    // when done, which starts a loader for the current range.
+                    // A loader that is still running or waiting is left alone. _isRedraw makes it
+                    // invalidate when done, which starts a loader for the current range.
+                    // _isDrawing is set before the start, so a StopDraw right after it waits for
+                    // the new loader.
                     if (this._thread == null || this._thread.ThreadState == System.Threading.ThreadState.Stopped)
                     {
                         this._thread = new System.Threading.Thread(DrawThumbnailImage);
                         this._thread.Priority = System.Threading.ThreadPriority.BelowNormal;
+                        this._isDrawing = true;
                         this._thread.Start();
                     }
-                    else if (this._thread.ThreadState != System.Threading.ThreadState.Running)
+                    else if (this._thread.ThreadState != System.Threading.ThreadState.Running && this._thread.ThreadState != System.Threading.ThreadState.WaitSleepJoin)
                     {
                         this._thread.Abort();
                         this._thread = new System.Threading.Thread(DrawThumbnailImage);
                         this._thread.Priority = System.Threading.ThreadPriority.BelowNormal;
+                        this._isDrawing = true;
                         this._thread.Start();
                     }
                 }
@@ -287,27 +291,29 @@ namespace RALVIRIX.ME2.src
                         }
                     }
                 }
+            }
+            g.Dispose();
 
-                // Cleared before notifying, so a later StopDraw calls its callback directly.
-                this._isDrawing = false;
-                try
+            // Cleared before notifying, so a later StopDraw calls its callback directly. This also
+            // runs when the items were cleared and there was nothing to draw.
+            this._isDrawing = false;
+            try
+            {
+                //if stop then call stop and callback function
+                if (_isDrawStop == true)
                 {
-                    //if stop then call stop and callback function
-                    if (_isDrawStop == true)
-                    {
-                        this.Invoke(this.NotifyDrawFinish);
-                    }
-                    //if valid then drawin again
-                    else if (_isRedraw == true)
-                    {
-                        _isRedraw = false;
-                        this.Invoke(new Notify(this.Invalidate));
-                    }
+                    this.Invoke(this.NotifyDrawFinish);
                 }
-                catch (System.InvalidOperationException)
+                //if valid then drawin again
+                else if (_isRedraw == true)
                 {
-                    /// nop
+                    _isRedraw = false;
+                    this.Invoke(new Notify(this.Invalidate));
                 }
+            }
+            catch (System.InvalidOperationException)
+            {
+                /// nop
             }
         }
 
@@ -413,6 +419,7 @@ namespace RALVIRIX.ME2.src
                             {
                                 GpsInfoForm gpsInfoForm = new GpsInfoForm(thumbItem.Data.FullPath);
                                 gpsInfoForm.ShowDialog();
+                                gpsInfoForm.Dispose();
                             }
                         }
                         if (0 < (ret & (int)HitInfo.DispMemoInfoDlg))
@@ -429,6 +436,7 @@ namespace RALVIRIX.ME2.src
 
                                     MemoEditForm memoEditForm = new MemoEditForm(thumbItem.Data);
                                     DialogResult dr = memoEditForm.ShowDialog();
+                                    memoEditForm.Dispose();
 
                                     if (dr == DialogResult.OK)
                                     {
@@ -470,6 +478,7 @@ namespace RALVIRIX.ME2.src
                             {
                                 ClipForm clipForm = new ClipForm(thumbItem.Data.FullPath);
                                 clipForm.ShowDialog();
+                                clipForm.Dispose();
                             }
                         }
                     }

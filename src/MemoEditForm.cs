@@ -54,6 +54,8 @@ namespace RALVIRIX.ME2.src
         private string _tmpTextMemo = string.Empty;
 
         private IntPtr hHook = IntPtr.Zero;
+        // Holds the delegate handed to SetWindowsHookEx, so it is not collected while the hook is set.
+        private HOOKPROC hookProc;
         private MemoEditForm()
         {
         }
@@ -116,9 +118,9 @@ namespace RALVIRIX.ME2.src
                 isSoundMemo = false;
             }
 
-            // The list is filled only when EntryNum is at least the number of stored memo entries;
-            // otherwise it stays empty.
-            if (_data.Memo != null && _data.EntryNum >= _data.Memo.Count)
+            // The list is filled only when EntryNum is at most the number of stored memo entries,
+            // so every row has its entry; otherwise it stays empty.
+            if (_data.Memo != null && _data.EntryNum <= _data.Memo.Count)
             {
                 for (int cnt = 0; cnt < _data.EntryNum; cnt++)
                 {
@@ -185,7 +187,8 @@ namespace RALVIRIX.ME2.src
                     _tmpTextMemo = txtMemo.Text;
 
                     // 対象の記録画像がサウンドメモの有無を判定
-                    if (_data.SoundInfo[item.Index])
+                    // Rows past the end of SoundInfo, as in InitMemoInfoList, have no sound.
+                    if (_data.SoundInfo != null && item.Index < _data.SoundInfo.Count && _data.SoundInfo[item.Index])
                     {
                         //選択された行がサウンドメモ付であれば、
                         //ボタンアクティブ
@@ -572,7 +575,7 @@ namespace RALVIRIX.ME2.src
             // Compares the last accepted texts of the selected row with the stored memo. If they
             // match, or no row is selected, every list row is compared with _data.Memo. Any
             // difference counts as unsaved.
-            if ( ( _tmpTextItem == _data.Memo[saveIndex][0] && _tmpTextMemo == _data.Memo[saveIndex][1] ) || selNum == 0 )
+            if ( selNum == 0 || ( _tmpTextItem == _data.Memo[saveIndex][0] && _tmpTextMemo == _data.Memo[saveIndex][1] ) )
             {
                 for (int cnt = 0; cnt < _data.EntryNum; cnt++)
                 {
@@ -620,7 +623,8 @@ namespace RALVIRIX.ME2.src
 
             // Thread-local hook (no module handle, current thread id), so only windows created on
             // the UI thread are seen.
-            hHook = SetWindowsHookEx(WH_CBT, HookProc, IntPtr.Zero, (IntPtr)GetCurrentThreadId());
+            hookProc = HookProc;
+            hHook = SetWindowsHookEx(WH_CBT, hookProc, IntPtr.Zero, (IntPtr)GetCurrentThreadId());
         }
 
         IntPtr HookProc(int nCode, IntPtr wParam, IntPtr lParam)

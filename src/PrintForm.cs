@@ -65,6 +65,7 @@ namespace RALVIRIX.ME2.src
                     cmbFontName.Items.Add(family.Name);
                 }
             }
+            fonts.Dispose();
             int nameIndex = cmbFontName.Items.IndexOf(_data.TitleFont.Name.ToString());
             int sizeIndex = cmbFontSize.Items.IndexOf(_data.TitleFont.Size.ToString());
             // If the saved font name or size is not in the list, the first item is selected

@@ -102,14 +102,15 @@ namespace RALVIRIX.ME2.src
                     }
                     else
                     {
-                        // The picture is loaded from a stream that is closed at the end of this
-                        // block. It is drawn right away and disposed before the stream would be
-                        // needed again.
+                        // The file stream is closed at the end of this block, so the picture is
+                        // loaded from a copy in memory that stays open while the picture is used.
                         using (FileStream stream = new FileStream(mList.FullPath, FileMode.Open, FileAccess.Read))
                         {
                             try
                             {
-                                fileImg = Image.FromStream(stream);
+                                MemoryStream copy = new MemoryStream();
+                                stream.CopyTo(copy);
+                                fileImg = Image.FromStream(copy);
                             }
                             catch (System.ArgumentException)
                             {
@@ -126,7 +127,7 @@ namespace RALVIRIX.ME2.src
                     //外枠の描画
                     if (Properties.Settings.Default.IsPrintFrame)
                     {
-                        e.Graphics.DrawRectangle(new Pen(Brushes.Black), dest);
+                        e.Graphics.DrawRectangle(Pens.Black, dest);
                     }
 
                     string fileName = Path.GetFileName(mList.FullPath);
@@ -168,6 +169,7 @@ namespace RALVIRIX.ME2.src
                             e.Graphics.DrawString(dt_str, font, Brushes.Black, x, y);
                         }
                     }
+                    font.Dispose();
 
                     //メモの描画
                     if (Properties.Settings.Default.IsPrintMemo)

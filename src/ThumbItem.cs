@@ -156,6 +156,10 @@ namespace RALVIRIX.ME2.src {
             try {
                 //新規追加されたものの場合新規データ読み出し
                 if (_thumbnail == null || !_isLoad) {
+                    // A reload replaces the bitmap of the last load.
+                    if (_thumbnail != null) {
+                        _thumbnail.Dispose();
+                    }
                     if (RALVIRIX.ME2.exif.Common.isMovFile(Data.FullPath)) {
                         _thumbnail = MovMng.GetThumbnail(Data.FullPath, new Size(150, 150));
                     }
@@ -169,7 +173,11 @@ namespace RALVIRIX.ME2.src {
                         try {
                             using (fs = new FileStream(_data.FullPath, FileMode.Open, FileAccess.Read)) {
                                 try {
-                                    _thumbnail = (Bitmap)Bitmap.FromStream(fs);
+                                    // Loaded from a copy in memory, which stays open while the
+                                    // bitmap is drawn after fs is closed.
+                                    MemoryStream copy = new MemoryStream();
+                                    fs.CopyTo(copy);
+                                    _thumbnail = (Bitmap)Bitmap.FromStream(copy);
                                 }
                                 catch (ArgumentException) {
                                     _thumbnail = Resources.unknown.ToBitmap();

@@ -160,6 +160,7 @@ namespace RALVIRIX.ME2.src
             Icon fileIcon = Icon.FromHandle(_shinfo.hIcon);
 
             lstDirectoryIcon.Images.Add(fileIcon.ToBitmap());
+            Win32.DestroyIcon(_shinfo.hIcon);
         }
 
         /// <summary>
@@ -193,6 +194,8 @@ namespace RALVIRIX.ME2.src
                         Icon fileIcon = Icon.FromHandle(_shinfo.hIcon);
 
                         lstDirectoryIcon.Images.Add(fileIcon);
+                        // The image list keeps its own copy, so the shell's icon is freed.
+                        Win32.DestroyIcon(_shinfo.hIcon);
                         node.ImageIndex = lstDirectoryIcon.Images.Count - 1;
                         node.SelectedImageIndex = lstDirectoryIcon.Images.Count - 1;
                     } catch (ArgumentException) {
@@ -482,6 +485,7 @@ namespace RALVIRIX.ME2.src
                 pdcPrintDoc.PrintController = new StandardPrintController();
                 dlgPrintPreview.Document = pdcPrintDoc;
                 dlgPrintPreview.ShowDialog();
+                dlgPrintPreview.Dispose();
             } catch (Exception ex) {
                 dlgPrintPreview.Dispose();
                 MessageBox.Show(ex.Message, Resources.ERR_MSG_TITLE,
@@ -661,6 +665,9 @@ namespace RALVIRIX.ME2.src
          ref SHFILEINFO psfi,
          uint cbSizeFileInfo, 
          uint uFlags); 
+
+      [DllImport("user32.dll")]
+      public static extern bool DestroyIcon(IntPtr hIcon);
         
     }
 }

@@ -12,7 +12,7 @@ namespace RALVIRIX.ME2.src {
 
     public IntPtr hIcon;
 
-    public IntPtr iIcon;
+    public int iIcon;
 
     public uint dwAttributes;
 

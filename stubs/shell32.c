@@ -3,7 +3,7 @@
 #include <dlfcn.h>
 #include <stdint.h>
 
-typedef struct { void *hIcon; intptr_t iIcon; unsigned int dwAttributes; char szDisplayName[260]; char szTypeName[80]; } SHFILEINFO;
+typedef struct { void *hIcon; int iIcon; unsigned int dwAttributes; char szDisplayName[260]; char szTypeName[80]; } SHFILEINFO;
 
 intptr_t SHGetFileInfo(const char *path, unsigned int attrs, SHFILEINFO *psfi, unsigned int cb, unsigned int flags)
 {

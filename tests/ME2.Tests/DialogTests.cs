@@ -39,10 +39,11 @@ namespace RALVIRIX.ME2.Tests
             return TestUtil.Find<T>(_editor, field);
         }
 
-        /// <summary>Opens the memo editor on the full JPEG and selects the entry.</summary>
-        private string OpenEditor(int entry)
+        /// <summary>Opens the memo editor on the full JPEG, changed first when change is given, and selects the entry.</summary>
+        private string OpenEditor(int entry, Action<string> change = null)
         {
             string path = TestFiles.FullJpeg(_dir, "a.jpg");
+            change?.Invoke(path);
             _editor = new MemoEditForm(JpegMng.GetMemoData(path));
             _editor.Show();
             ListView list = Get<ListView>("lvwMemoInfo");
@@ -99,6 +100,17 @@ namespace RALVIRIX.ME2.Tests
             Assert.Equal(new[] { "item1/memo1/1", "item2/memo2/0" }, rows.Select(i => i.Text + "/" + i.SubItems[1].Text + "/" + i.ImageIndex));
             Assert.Equal("item1", Get<RichTextBox>("txtItem").Text);
             Assert.True(Get<Button>("btnPlaySound").Enabled);
+        }
+
+        [Fact]
+        public void ARowPastTheSoundRecordsChecksItsInputLikeTheOthers()
+        {
+            // A third entry (EntryNum 3), while the sound records cover only the first two.
+            OpenEditor(2, path => TestFiles.Patch(path, Encoding.ASCII.GetBytes("\0\u0002ASCII"), Encoding.ASCII.GetBytes("\0\u0003ASCII")));
+            RichTextBox item = Get<RichTextBox>("txtItem");
+
+            Assert.Equal(Resources.ERR_CANNOT_CHAR_MSG, TestUtil.AnswerMessageBox(() => item.Text = "item/3", DialogResult.OK));
+            Assert.Equal(string.Empty, item.Text);
         }
 
         [Fact]
