@@ -103,7 +103,7 @@ namespace RALVIRIX.ME2.Tests
             var timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += delegate
             {
-                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == typeName && f.Visible);
+                Form form = OpenForm(typeName);
                 if (form == null) return;
                 timer.Stop();
                 shown = true;
@@ -117,6 +117,16 @@ namespace RALVIRIX.ME2.Tests
             if (!shown) throw new InvalidOperationException(typeName + " was not shown");
         }
 
+        /// <summary>
+        /// The visible open form of that type name, or null; null also when the printing thread's status window
+        /// changes the list meanwhile, and the next tick looks again.
+        /// </summary>
+        private static Form OpenForm(string typeName)
+        {
+            try { return Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == typeName && f.Visible); }
+            catch (InvalidOperationException) { return null; }
+        }
+
         /// <summary>Runs the action, which must show no message box (one that shows is closed, so nothing hangs).</summary>
         public static void NoMessageBox(Action action)
         {
@@ -124,7 +134,7 @@ namespace RALVIRIX.ME2.Tests
             var timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += delegate
             {
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible);
+                Form box = OpenForm("MessageBoxForm");
                 if (box == null) return;
                 text = Find<string>(box, "msgbox_text");
                 box.DialogResult = DialogResult.OK;
