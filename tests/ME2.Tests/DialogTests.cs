@@ -58,7 +58,7 @@ namespace RALVIRIX.ME2.Tests
         [InlineData("a.mov")]
         public void GpsDialogShowsPositionDatumDateAndCopyright(string name)
         {
-            string path = name.EndsWith(".mov") ? TestFiles.FullMov(_dir, name) : TestFiles.FullJpeg(_dir, name);
+            string path = TestFiles.Full(_dir, name);
             using (var form = new GpsInfoForm(path))
             {
                 var rows = TestUtil.Find<ListView>(form, "lvwGpsInfo").Items.Cast<ListViewItem>().Select(i => i.Text + "=" + i.SubItems[1].Text);
@@ -78,7 +78,7 @@ namespace RALVIRIX.ME2.Tests
         public void GpsDialogShowsFractionalMinutesAndLeavesABlankDateUnknown(string name)
         {
             bool mov = name.EndsWith(".mov");
-            string path = mov ? TestFiles.FullMov(_dir, name) : TestFiles.FullJpeg(_dir, name);
+            string path = TestFiles.Full(_dir, name);
             // Latitude minutes 4122/100 instead of 41/1 (the movie's TIFF is big-endian, the JPEG's
             // little-endian), and the date in blanks, as cameras write an unknown one.
             TestFiles.Patch(path, mov ? new byte[] { 0, 0, 0, 41, 0, 0, 0, 1 } : new byte[] { 41, 0, 0, 0, 1, 0, 0, 0 },

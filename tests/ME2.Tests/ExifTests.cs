@@ -56,7 +56,7 @@ namespace RALVIRIX.ME2.Tests
         public void MemoInfoFindsTheSoundInTheSegmentAfterTheMemo(string name)
         {
             bool mov = name.EndsWith(".mov");
-            string path = mov ? TestFiles.FullMov(_dir, name) : TestFiles.FullJpeg(_dir, name);
+            string path = TestFiles.Full(_dir, name);
             int entryNum = 0;
             List<string[]> texts = new List<string[]>();
             List<int[]> sound = new List<int[]>();
@@ -78,9 +78,9 @@ namespace RALVIRIX.ME2.Tests
         public void SavingAFileCutShortInItsSoundMemoLeavesItAsItWas(string name)
         {
             bool mov = name.EndsWith(".mov");
-            string path = mov ? TestFiles.FullMov(_dir, name) : TestFiles.FullJpeg(_dir, name);
+            string path = TestFiles.Full(_dir, name);
             byte[] data = File.ReadAllBytes(path);
-            data = TestFiles.Sub(data, 0, FindRiff(data) + 20);
+            data = TestFiles.Sub(data, 0, TestFiles.IndexOf(data, System.Text.Encoding.ASCII.GetBytes("RIFF")) + 20);
             File.WriteAllBytes(path, data);
 
             bool saved = true;
@@ -92,16 +92,6 @@ namespace RALVIRIX.ME2.Tests
             }).Wait(10000));
             Assert.False(saved);
             Assert.Equal(data, File.ReadAllBytes(path));
-        }
-
-        private static int FindRiff(byte[] data)
-        {
-            int i = 0;
-            while (System.Text.Encoding.ASCII.GetString(data, i, 4) != "RIFF")
-            {
-                i++;
-            }
-            return i;
         }
 
         [Fact]

@@ -59,6 +59,12 @@ namespace RALVIRIX.ME2.Tests
             return Write(dir, name, Concat(ftyp, Atom("wide", new byte[0]), mdat, moov));
         }
 
+        /// <summary>The full movie for a name ending in .mov, else the full JPEG.</summary>
+        public static string Full(string dir, string name)
+        {
+            return name.EndsWith(".mov") ? FullMov(dir, name) : FullJpeg(dir, name);
+        }
+
         private static string Write(string dir, string name, byte[] data)
         {
             Directory.CreateDirectory(dir);
@@ -245,15 +251,19 @@ namespace RALVIRIX.ME2.Tests
         internal static void Patch(string path, byte[] from, byte[] to)
         {
             byte[] data = File.ReadAllBytes(path);
-            for (int i = 0; ; i++)
+            Array.Copy(to, 0, data, IndexOf(data, from), to.Length);
+            File.WriteAllBytes(path, data);
+        }
+
+        /// <summary>Where the first run of bytes equal to run starts in data (it must be there).</summary>
+        internal static int IndexOf(byte[] data, byte[] run)
+        {
+            int i = 0;
+            while (!System.Linq.Enumerable.SequenceEqual(Sub(data, i, run.Length), run))
             {
-                if (System.Linq.Enumerable.SequenceEqual(Sub(data, i, from.Length), from))
-                {
-                    Array.Copy(to, 0, data, i, to.Length);
-                    File.WriteAllBytes(path, data);
-                    return;
-                }
+                i++;
             }
+            return i;
         }
 
         internal static byte[] Sub(byte[] data, int start, int length = -1)
