@@ -43,7 +43,7 @@ namespace RALVIRIX.ME2.exif {
     /// Reads from a temp copy so the original path is free to be overwritten by Save while the
     /// image is still open.
     /// </summary>
-    public static void SetModifyDataAndSoftware(string fileName) {
+    public static void SetModifyDateAndSoftware(string fileName) {
       string tmpName = Path.GetTempFileName();
       File.Copy(fileName, tmpName, true);
 

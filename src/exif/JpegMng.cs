@@ -967,7 +967,7 @@ namespace RALVIRIX.ME2.exif
             {
                 File.Copy(fileName, path, true);
                 //タイムスタンプリセット
-                ExifMng.SetModifyDataAndSoftware(path);
+                ExifMng.SetModifyDateAndSoftware(path);
             }
             catch (IOException ex)
             {

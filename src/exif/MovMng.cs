@@ -346,8 +346,7 @@ namespace RALVIRIX.ME2.exif
             }
 
             //MOVの変更
-            byte[] udataChanged_byteArray = getUdataChanged(udtaSegmentList, difference);
-            return WriteFile(data.FullPath, segments, udataChanged_byteArray);
+            return WriteFile(data.FullPath, segments, getUdtaChanged(udtaSegmentList, difference));
         }
         #endregion
 
@@ -1091,7 +1090,7 @@ namespace RALVIRIX.ME2.exif
             }
 
             //テンポラリファイルからセグメント返却
-            Segment app1Segment = SetModifyDataAndSoftware(tmpFileName);
+            Segment app1Segment = SetModifyDateAndSoftware(tmpFileName);
 
             File.Delete(tmpFileName);
 
@@ -1110,11 +1109,11 @@ namespace RALVIRIX.ME2.exif
 
             foreach (Segment udtaSegment in udtaSegments)
             {
-                byte[] udtaRowData = udtaSegment.GetAllData();
-                if (0 < udtaRowData.Length)
+                byte[] udtaRawData = udtaSegment.GetAllData();
+                if (0 < udtaRawData.Length)
                 {
                     //Udtaファイルを分割しリストへ格納
-                    SplitUdta(udtaRowData, ref provisionalSegmentList);
+                    SplitUdta(udtaRawData, ref provisionalSegmentList);
                     break;
                 }
             }
@@ -1182,11 +1181,11 @@ namespace RALVIRIX.ME2.exif
                 int entry = 0;
                 bool isLittleEndian = true;
                 byte[] tiffHeader = new byte[0];
-                byte[] isMichelleData = new byte[2];
+                byte[] byteOrderData = new byte[2];
 
                 makerNoteSegment.GetData("TiffHeader", ref tiffHeader);
-                Array.Copy(tiffHeader, 0, isMichelleData, 0, 2);
-                if (BitConverterEx.ToUInt16(isMichelleData, 0, BitConverter.IsLittleEndian) == 0x4D4D)
+                Array.Copy(tiffHeader, 0, byteOrderData, 0, 2);
+                if (BitConverterEx.ToUInt16(byteOrderData, 0, BitConverter.IsLittleEndian) == 0x4D4D)
                 {
                     isLittleEndian = false;
                 }
@@ -1234,12 +1233,12 @@ namespace RALVIRIX.ME2.exif
                 int exifOffset = 0;
                 bool isLittleEndian = true;
                 byte[] tiffHeader = new byte[0];
-                byte[] isMichelleData = new byte[2];
+                byte[] byteOrderData = new byte[2];
 
                 //Tiffヘッダの格納とビッグエンディアンの判定
                 makerNoteSegment.GetData("TiffHeader", ref tiffHeader);
-                Array.Copy(tiffHeader, 0, isMichelleData, 0, 2);
-                if (BitConverterEx.ToUInt16(isMichelleData, 0, BitConverter.IsLittleEndian) == 0x4D4D)
+                Array.Copy(tiffHeader, 0, byteOrderData, 0, 2);
+                if (BitConverterEx.ToUInt16(byteOrderData, 0, BitConverter.IsLittleEndian) == 0x4D4D)
                 {
                     isLittleEndian = false;
                 }
@@ -1255,7 +1254,7 @@ namespace RALVIRIX.ME2.exif
                 {
                     byte[] tagData = new byte[2], elementsOffset = new byte[4];
                     Array.Copy(ifdEntryData, 2 + (i * 12), tagData, 0, 2);
-                    int pos = 2 + (i * 12) + 8;
+                    int pos = 2 + (i * 12) + VALUE_POS;
                     int tag = BitConverterEx.ToUInt16(tagData, 0, isLittleEndian);
 
                     //gpsのオフセット
@@ -1317,11 +1316,11 @@ namespace RALVIRIX.ME2.exif
                 int exifOffset = 0;
                 bool isLittleEndian = true;
                 byte[] tiffHeader = new byte[0];
-                byte[] isMichelleData = new byte[2];
+                byte[] byteOrderData = new byte[2];
 
                 makerNoteSegment.GetData("TiffHeader", ref tiffHeader);
-                Array.Copy(tiffHeader, 0, isMichelleData, 0, 2);
-                if (BitConverterEx.ToUInt16(isMichelleData, 0, BitConverter.IsLittleEndian) == 0x4D4D)
+                Array.Copy(tiffHeader, 0, byteOrderData, 0, 2);
+                if (BitConverterEx.ToUInt16(byteOrderData, 0, BitConverter.IsLittleEndian) == 0x4D4D)
                 {
                     isLittleEndian = false;
                 }
@@ -1331,8 +1330,8 @@ namespace RALVIRIX.ME2.exif
                 Array.Copy(ifdEntryData, 0, byteData, 0, 2);
                 entry = BitConverterEx.ToUInt16(byteData, 0, isLittleEndian);
                 byte[] exifData = makerNoteSegment.GetAllData();
-                byte[] getGpsData = new byte[exifData.Length - APP1_HEADER];
-                Array.Copy(exifData, APP1_HEADER, getGpsData, 0, exifData.Length - APP1_HEADER);
+                byte[] tiffData = new byte[exifData.Length - APP1_HEADER];
+                Array.Copy(exifData, APP1_HEADER, tiffData, 0, exifData.Length - APP1_HEADER);
 
                 for (int i = 0; i < entry; i++)
                 {
@@ -1341,7 +1340,7 @@ namespace RALVIRIX.ME2.exif
 
                     if (BitConverterEx.ToUInt16(tagData, 0, isLittleEndian) == 0x8769)
                     {
-                        Array.Copy(ifdEntryData, 2 + (i * 12) + 8, dataOffset, 0, 4);
+                        Array.Copy(ifdEntryData, 2 + (i * 12) + VALUE_POS, dataOffset, 0, 4);
                         exifOffset = BitConverterEx.ToInt32(dataOffset, 0, isLittleEndian);
 
                         break;
@@ -1350,11 +1349,11 @@ namespace RALVIRIX.ME2.exif
                 //exitのオフセット
                 if (exifOffset != 0)
                 {
-                    Array.Copy(getGpsData, exifOffset, byteData, 0, 2);
+                    Array.Copy(tiffData, exifOffset, byteData, 0, 2);
                     entry = BitConverterEx.ToUInt16(byteData, 0, isLittleEndian);
                     if (entry != 0)
                     {
-                        dateTimeOriginal = getDateTime(entry, getGpsData, exifOffset, isLittleEndian);
+                        dateTimeOriginal = getDateTime(entry, tiffData, exifOffset, isLittleEndian);
                     }
                 }
             }
@@ -1406,10 +1405,10 @@ namespace RALVIRIX.ME2.exif
                 {
                     byte[] tagData2 = new byte[2], offsetData = new byte[4];
                     Array.Copy(zeroIfdEntryData, 2 + i * 12, tagData2, 0, 2);
-                    int tag = 2 + i * 12 + 8;
+                    int pos = 2 + i * 12 + VALUE_POS;
                     if (BitConverterEx.ToUInt16(tagData2, 0, isLittleEndian) == 0x8769)
                     {
-                        Array.Copy(zeroIfdEntryData, tag, offsetData, 0, 4);
+                        Array.Copy(zeroIfdEntryData, pos, offsetData, 0, 4);
                         exIFDTagOffset = BitConverterEx.ToInt32(offsetData, 0, isLittleEndian);
                         break;
                     }
@@ -1446,17 +1445,17 @@ namespace RALVIRIX.ME2.exif
 
             //UDTAセグメントのデータ取得
             List<Segment> udtaSegmentList = GetSegments(UDTA_MARKER, divisionMovFileList);
-            byte[] jason = new byte[0];
+            byte[] udtaData = new byte[0];
             foreach (Segment segment in udtaSegmentList)
             {
-                jason = segment.GetAllData();
-                if (jason.Length != 0)
+                udtaData = segment.GetAllData();
+                if (udtaData.Length != 0)
                 {
                     break;
                 }
             }
 
-            if ((makerNoteSegment != null) && (jason != null))
+            if ((makerNoteSegment != null) && (udtaData != null))
             {
                 byte[] ifdEntryData = new byte[0];
                 int entry = 0;
@@ -1464,12 +1463,12 @@ namespace RALVIRIX.ME2.exif
                 int exIFDTagOffset = 0;
                 bool isLittleEndian = true;
                 byte[] tiffHeader = new byte[0];
-                byte[] isMichelleData = new byte[2];
+                byte[] byteOrderData = new byte[2];
 
                 //Tiffヘッダの格納とビッグエンディアンの判定
                 makerNoteSegment.GetData("TiffHeader", ref tiffHeader);
-                Array.Copy(tiffHeader, 0, isMichelleData, 0, 2);
-                if (BitConverterEx.ToUInt16(isMichelleData, 0, BitConverter.IsLittleEndian) == 0x4D4D)
+                Array.Copy(tiffHeader, 0, byteOrderData, 0, 2);
+                if (BitConverterEx.ToUInt16(byteOrderData, 0, BitConverter.IsLittleEndian) == 0x4D4D)
                 {
                     isLittleEndian = false;
                 }
@@ -1479,14 +1478,14 @@ namespace RALVIRIX.ME2.exif
                 Array.Copy(ifdEntryData, 0, byteData, 0, 2);
                 entry = BitConverterEx.ToUInt16(byteData, 0, isLittleEndian);
                 byte[] exifData = makerNoteSegment.GetAllData();
-                byte[] getGpsData = new byte[exifData.Length - APP1_HEADER];
-                Array.Copy(exifData, APP1_HEADER, getGpsData, 0, exifData.Length - APP1_HEADER);
+                byte[] tiffData = new byte[exifData.Length - APP1_HEADER];
+                Array.Copy(exifData, APP1_HEADER, tiffData, 0, exifData.Length - APP1_HEADER);
 
                 for (int i = 0; i < entry; i++)
                 {
                     byte[] tagData = new byte[2], elementsOffset = new byte[4];
                     Array.Copy(ifdEntryData, 2 + (i * 12), tagData, 0, 2);
-                    int pos = 2 + (i * 12) + 8;
+                    int pos = 2 + (i * 12) + VALUE_POS;
                     if (BitConverterEx.ToUInt16(tagData, 0, isLittleEndian) == 0x8769)
                     {
                         Array.Copy(ifdEntryData, pos, elementsOffset, 0, 4);
@@ -1498,16 +1497,16 @@ namespace RALVIRIX.ME2.exif
                 // exitのオフセット
                 if (exIFDTagOffset != 0)
                 {
-                    Array.Copy(getGpsData, exIFDTagOffset, byteData, 0, 2);
+                    Array.Copy(tiffData, exIFDTagOffset, byteData, 0, 2);
                     iFDEntry = BitConverterEx.ToUInt16(byteData, 0, isLittleEndian);
                     if (iFDEntry != 0)
                     {
                         ClipInfo clipInfo = new ClipInfo();
-                        if (getExifClipInfo(getGpsData, iFDEntry, exIFDTagOffset, ref clipInfo, isLittleEndian))
+                        if (getExifClipInfo(tiffData, iFDEntry, exIFDTagOffset, ref clipInfo, isLittleEndian))
                         {
                             if (clipInfo.clipOffset != 0 && clipInfo.clipSize != 0)
                             {
-                                clipImage = getClipImage(jason, clipInfo.clipOffset, clipInfo.clipSize);
+                                clipImage = getClipImage(udtaData, clipInfo.clipOffset, clipInfo.clipSize);
                             }
                         }
                     }
@@ -1541,18 +1540,18 @@ namespace RALVIRIX.ME2.exif
 
             readMovHeader(buffer, ref ftyp_size, ref mdat_size);
 
-            uint count = 0;
+            uint mdatHeaderSize = 0;
 
             if (mdat_size != 0)
             {
                 // mdatのヘッダサイズ
-                count = 8;
+                mdatHeaderSize = MDAT_SIZE;
             }
 
-            returnValue = new byte[flength - mdat_size + count];
-            Array.Copy(buffer, 0, returnValue, 0, ftyp_size + count);
+            returnValue = new byte[flength - mdat_size + mdatHeaderSize];
+            Array.Copy(buffer, 0, returnValue, 0, ftyp_size + mdatHeaderSize);
 
-            uint index = ftyp_size + count;
+            uint index = ftyp_size + mdatHeaderSize;
             uint left_size = ftyp_size + mdat_size;
 
             fileStream.Seek(0, SeekOrigin.Begin);
@@ -1560,26 +1559,26 @@ namespace RALVIRIX.ME2.exif
             Int64 ReadValue = 0;
 
             // 分割回数
-            List<int> one_num = new List<int>();
+            List<int> chunkSizes = new List<int>();
 
             for (int i = 0; i < flength / READ_BYTE; i++)
             {
-                one_num.Add(READ_BYTE);
+                chunkSizes.Add(READ_BYTE);
             }
 
             if ((flength % READ_BYTE) > 0)
             {
-                one_num.Add((int)(flength % READ_BYTE));
+                chunkSizes.Add((int)(flength % READ_BYTE));
             }
 
             try
             {
                 while (flength > 0)
                 {
-                    foreach (int nnn in one_num)
+                    foreach (int chunkSize in chunkSizes)
                     {
                         Console.Out.Write("readDataDivision Read Start... \n");
-                        num = fileStream.Read(buffer, 0, (int)Math.Min(nnn, flength));
+                        num = fileStream.Read(buffer, 0, (int)Math.Min(chunkSize, flength));
                         Console.Out.Write("readDataDivision Read End \n");
                         ReadValue = ReadValue + num;
 
@@ -1628,9 +1627,9 @@ namespace RALVIRIX.ME2.exif
 
             if (header.Length != 0)
             {
-                foreach (uint bandoTag in _markers)
+                foreach (uint markerTag in _markers)
                 {
-                    int marker = (int)bandoTag;
+                    int marker = (int)markerTag;
 
                     if (CompareMarkerCode32(header, index, marker) == true)
                     {
@@ -1694,16 +1693,16 @@ namespace RALVIRIX.ME2.exif
                     // ftyp/wideとmdatのサイズ取得
                     readMovHeader(buffer, ref ftyp_size, ref mdat_size);
 
-                    List<int> one_num = new List<int>();
+                    List<int> chunkSizes = new List<int>();
 
                     for (int i = 0; i < mdat_size / READ_BYTE; i++)
                     {
-                        one_num.Add(READ_BYTE);
+                        chunkSizes.Add(READ_BYTE);
                     }
 
                     if ((mdat_size % READ_BYTE) > 0)
                     {
-                        one_num.Add((int)(mdat_size % READ_BYTE));
+                        chunkSizes.Add((int)(mdat_size % READ_BYTE));
                     }
 
                     // mdatの位置へ移動
@@ -1712,9 +1711,9 @@ namespace RALVIRIX.ME2.exif
                     uint count2 = 1;
                     while (mdat_size > 0)
                     {
-                        foreach (int nnn in one_num)
+                        foreach (int chunkSize in chunkSizes)
                         {
-                            num = fileStream.Read(buffer, 0, (int)Math.Min(nnn, mdat_size));
+                            num = fileStream.Read(buffer, 0, (int)Math.Min(chunkSize, mdat_size));
                             Console.Out.Write("bw.Write Start count:" + count2 + "\n");
 
                             bw.Write(buffer, 0, num);
@@ -1739,7 +1738,7 @@ namespace RALVIRIX.ME2.exif
         #endregion
         #region Udta取得
 
-        private static byte[] getUdataChanged(List<Segment> udtaSegments, int difference)
+        private static byte[] getUdtaChanged(List<Segment> udtaSegments, int difference)
         {
 
             int totalLength = 0;
@@ -1762,21 +1761,21 @@ namespace RALVIRIX.ME2.exif
 
             if (difference != 0)
             {
-                Segment moovSegment = udtaSegments.Find(delegate(Segment v) { return v.Marker == UD_MARKER; });
-                if (moovSegment != null)
+                Segment udSegment = udtaSegments.Find(delegate(Segment v) { return v.Marker == UD_MARKER; });
+                if (udSegment != null)
                 {
-                    byte[] moovData = new byte[0];
+                    byte[] udData = new byte[0];
                     byte[] results = new byte[MDAT_SIZE / 2];
 
-                    moovData = moovSegment.GetAllData();
+                    udData = udSegment.GetAllData();
 
-                    Array.Copy(moovData, 0, results, 0, MDAT_SIZE / 2);
-                    Array.Copy(BitConverterEx.GetBytesInt32(BitConverterEx.ToInt32(results, 0, isLittleEndian) - difference, isLittleEndian), 0, moovData, 0, MDAT_SIZE / 2);
+                    Array.Copy(udData, 0, results, 0, MDAT_SIZE / 2);
+                    Array.Copy(BitConverterEx.GetBytesInt32(BitConverterEx.ToInt32(results, 0, isLittleEndian) - difference, isLittleEndian), 0, udData, 0, MDAT_SIZE / 2);
 
-                    Array.Copy(moovData, 8, results, 0, MDAT_SIZE / 2);
-                    Array.Copy(BitConverterEx.GetBytesInt32(BitConverterEx.ToInt32(results, 0, isLittleEndian) - difference, isLittleEndian), 0, moovData, 8, MDAT_SIZE / 2);
+                    Array.Copy(udData, 8, results, 0, MDAT_SIZE / 2);
+                    Array.Copy(BitConverterEx.GetBytesInt32(BitConverterEx.ToInt32(results, 0, isLittleEndian) - difference, isLittleEndian), 0, udData, 8, MDAT_SIZE / 2);
 
-                    Array.Copy(moovData, 0, data, 0, moovData.Length);
+                    Array.Copy(udData, 0, data, 0, udData.Length);
 
                 }
             }
@@ -1785,7 +1784,7 @@ namespace RALVIRIX.ME2.exif
 
         private static bool getExifClipInfo(byte[] data, int entry, int offset, ref ClipInfo clipInfo, bool isLittleEndian)
         {
-            int exifTagOffset = 0;
+            int makerNoteOffset = 0;
             int makerNoteSize = 0;
 
             for (int i = 0; i < entry; i++)
@@ -1797,22 +1796,22 @@ namespace RALVIRIX.ME2.exif
                     byte[] countData = new byte[4];
                     Array.Copy(data, offset + 2 + i * 12 + 4, countData, 0, 4);
                     makerNoteSize = BitConverterEx.ToInt32(countData, 0, isLittleEndian);
-                    Array.Copy(data, offset + 2 + i * 12 + 8, elementsOffset, 0, 4);
-                    exifTagOffset = BitConverterEx.ToInt32(elementsOffset, 0, isLittleEndian);
+                    Array.Copy(data, offset + 2 + i * 12 + VALUE_POS, elementsOffset, 0, 4);
+                    makerNoteOffset = BitConverterEx.ToInt32(elementsOffset, 0, isLittleEndian);
 
                     break;
                 }
             }
 
-            if ((exifTagOffset != 0) && (makerNoteSize != 0))
+            if ((makerNoteOffset != 0) && (makerNoteSize != 0))
             {
-                if (exifTagOffset < 0 || makerNoteSize < 0 || makerNoteSize > data.Length - exifTagOffset)
+                if (makerNoteOffset < 0 || makerNoteSize < 0 || makerNoteSize > data.Length - makerNoteOffset)
                 {
                     return false;
                 }
                 byte[] makerNote = new byte[makerNoteSize];
-                Array.Copy(data, exifTagOffset, makerNote, 0, makerNoteSize);
-                return getMakerNoteClipInfo(makerNote, ref clipInfo, exifTagOffset);
+                Array.Copy(data, makerNoteOffset, makerNote, 0, makerNoteSize);
+                return getMakerNoteClipInfo(makerNote, ref clipInfo, makerNoteOffset);
             }
             return false;
         }
@@ -1826,8 +1825,8 @@ namespace RALVIRIX.ME2.exif
             byte[] byteData = new byte[4];
             Array.Copy(data, 0, byteData, 0, 4);
 
-            var currentByte = BitConverterEx.ToInt32(byteData, 0, isLittleEndian);
-            if (currentByte != 0x5249434F && currentByte != 0x5269636F && currentByte != 0x526E6F74)
+            var signature = BitConverterEx.ToInt32(byteData, 0, isLittleEndian);
+            if (signature != 0x5249434F && signature != 0x5269636F && signature != 0x526E6F74)
             {
                 return false;
             }
@@ -1842,13 +1841,13 @@ namespace RALVIRIX.ME2.exif
 
                 if (tagData[0] == 0x10 && tagData[1] == 0x04)
                 {
-                    Array.Copy(data, offset + 2 + i * 12 + 8, elementsOffset, 0, 4);
+                    Array.Copy(data, offset + 2 + i * 12 + VALUE_POS, elementsOffset, 0, 4);
                     clipInfo.clipOffset = BitConverterEx.ToInt32(elementsOffset, 0, isLittleEndian);
-                    clipInfo.clipPosition = makerNoteOffset + (offset + 2 + i * 12 + 8);
+                    clipInfo.clipPosition = makerNoteOffset + (offset + 2 + i * 12 + VALUE_POS);
                 }
                 else if (tagData[0] == 0x10 && tagData[1] == 0x05)
                 {
-                    Array.Copy(data, offset + 2 + i * 12 + 8, elementsOffset, 0, 4);
+                    Array.Copy(data, offset + 2 + i * 12 + VALUE_POS, elementsOffset, 0, 4);
                     clipInfo.clipSize = BitConverterEx.ToInt32(elementsOffset, 0, isLittleEndian);
                 }
             }
@@ -1913,8 +1912,8 @@ namespace RALVIRIX.ME2.exif
             {
                 byte[] exifData = new byte[0];
                 int entry = 0;
-                int offset = 0;
-                int clipTagOffset = 0;
+                int iFDEntry = 0;
+                int exIFDTagOffset = 0;
                 bool isLittleEndian = true;
                 byte[] tiffHeader = new byte[0];
                 byte[] byteData = new byte[2];
@@ -1933,32 +1932,32 @@ namespace RALVIRIX.ME2.exif
                 Array.Copy(exifData, 0, entryByte, 0, 2);
                 entry = BitConverterEx.ToUInt16(entryByte, 0, isLittleEndian);
                 byte[] exifDataAll = app1Segment.GetAllData();
-                byte[] bOra = new byte[exifDataAll.Length - APP1_HEADER];
-                Array.Copy(exifDataAll, APP1_HEADER, bOra, 0, exifDataAll.Length - APP1_HEADER);
+                byte[] tiffData = new byte[exifDataAll.Length - APP1_HEADER];
+                Array.Copy(exifDataAll, APP1_HEADER, tiffData, 0, exifDataAll.Length - APP1_HEADER);
 
                 for (int i = 0; i < entry; i++)
                 {
                     byte[] tagByteData = new byte[2], offsetByte = new byte[4];
                     Array.Copy(exifData, 2 + (i * 12), tagByteData, 0, 2);
-                    int zeroTag = 2 + (i * 12) + 8;
+                    int pos = 2 + (i * 12) + VALUE_POS;
 
                     if (BitConverterEx.ToUInt16(tagByteData, 0, isLittleEndian) == 0x8769)
                     {
-                        Array.Copy(exifData, zeroTag, offsetByte, 0, 4);
-                        clipTagOffset = BitConverterEx.ToInt32(offsetByte, 0, isLittleEndian);
+                        Array.Copy(exifData, pos, offsetByte, 0, 4);
+                        exIFDTagOffset = BitConverterEx.ToInt32(offsetByte, 0, isLittleEndian);
                         break;
                     }
                 }
 
-                if (clipTagOffset != 0)
+                if (exIFDTagOffset != 0)
                 {
-                    Array.Copy(bOra, clipTagOffset, entryByte, 0, 2);
-                    offset = BitConverterEx.ToUInt16(entryByte, 0, isLittleEndian);
+                    Array.Copy(tiffData, exIFDTagOffset, entryByte, 0, 2);
+                    iFDEntry = BitConverterEx.ToUInt16(entryByte, 0, isLittleEndian);
 
-                    if (offset != 0)
+                    if (iFDEntry != 0)
                     {
                         ClipInfo clipInfo = new ClipInfo();
-                        if (getExifClipInfo(bOra, offset, clipTagOffset, ref clipInfo, isLittleEndian))
+                        if (getExifClipInfo(tiffData, iFDEntry, exIFDTagOffset, ref clipInfo, isLittleEndian))
                         {
                             if (clipInfo.clipOffset != 0 && clipInfo.clipSize != 0)
                             {
@@ -1994,17 +1993,17 @@ namespace RALVIRIX.ME2.exif
             int latOffset = 0;
             int lonOffset = 0;
             int gpsMessureOffset = 0;
-            int gpsMessureEntry = 0;
+            int gpsEntry = 0;
 
             byte[] ifdGpsEntryData = new byte[2];
             //GPSデータ格納
             Array.Copy(data, offset, ifdGpsEntryData, 0, 2);
-            gpsMessureEntry = BitConverterEx.ToUInt16(ifdGpsEntryData, 0, isLittleEndian);
-            for (int i = 0; i < gpsMessureEntry; i++)
+            gpsEntry = BitConverterEx.ToUInt16(ifdGpsEntryData, 0, isLittleEndian);
+            for (int i = 0; i < gpsEntry; i++)
             {
                 byte[] tagData = new byte[2], elementsOffset = new byte[4];
                 Array.Copy(data, offset + (2 + (i * 12)), tagData, 0, 2);
-                int pos = offset + (2 + (i * 12) + 8);
+                int pos = offset + (2 + (i * 12) + VALUE_POS);
                 int gpsTag = BitConverterEx.ToUInt16(tagData, 0, isLittleEndian);
                 //緯度参照
                 if (gpsTag == 0x0001)
@@ -2040,9 +2039,9 @@ namespace RALVIRIX.ME2.exif
             //参照した緯度分秒の格納
             if (latOffset != 0)
             {
-                byte[] setGpsInfoSource = new byte[24];
-                Array.Copy(data, latOffset, setGpsInfoSource, 0, 24);
-                lat = getLatitude(setGpsInfoSource, isLittleEndian);
+                byte[] lat_hms = new byte[24];
+                Array.Copy(data, latOffset, lat_hms, 0, 24);
+                lat = getLatitude(lat_hms, isLittleEndian);
             }
             //参照した経度分秒
             if (lonOffset != 0)
@@ -2081,7 +2080,7 @@ namespace RALVIRIX.ME2.exif
                     Array.Copy(data, exifOffset + 2 + (i * 12) + 2, fmtData, 0, 2);
                     fmt = BitConverterEx.ToUInt16(fmtData, 0, isLittleEndian);
 
-                    Array.Copy(data, exifOffset + 2 + (i * 12) + 8, offsetData, 0, 4);
+                    Array.Copy(data, exifOffset + 2 + (i * 12) + VALUE_POS, offsetData, 0, 4);
                     offset = BitConverterEx.ToInt32(offsetData, 0, isLittleEndian);
 
                     break;
@@ -2134,22 +2133,22 @@ namespace RALVIRIX.ME2.exif
             {
                 StringBuilder sb = new StringBuilder();
 
-                byte[] array = new byte[MDAT_SIZE / 2];
-                Array.Copy(value, 0, array, 0, MDAT_SIZE / 2);
-                byte[] denominator = new byte[MDAT_SIZE / 2];
-                Array.Copy(value, 4, denominator, 0, MDAT_SIZE / 2);
-                byte[] numerator = new byte[MDAT_SIZE / 2];
-                Array.Copy(value, 8, numerator, 0, MDAT_SIZE / 2);
-                byte[] denominator2 = new byte[MDAT_SIZE / 2];
-                Array.Copy(value, 12, denominator2, 0, MDAT_SIZE / 2);
-                byte[] numerator2 = new byte[MDAT_SIZE / 2];
-                Array.Copy(value, 16, numerator2, 0, MDAT_SIZE / 2);
-                byte[] denominator3 = new byte[MDAT_SIZE / 2];
-                Array.Copy(value, 20, denominator3, 0, MDAT_SIZE / 2);
+                byte[] numerator = new byte[VALUE_SIZE];
+                Array.Copy(value, 0, numerator, 0, VALUE_SIZE);
+                byte[] denominator = new byte[VALUE_SIZE];
+                Array.Copy(value, 4, denominator, 0, VALUE_SIZE);
+                byte[] numerator2 = new byte[VALUE_SIZE];
+                Array.Copy(value, 8, numerator2, 0, VALUE_SIZE);
+                byte[] denominator2 = new byte[VALUE_SIZE];
+                Array.Copy(value, 12, denominator2, 0, VALUE_SIZE);
+                byte[] numerator3 = new byte[VALUE_SIZE];
+                Array.Copy(value, 16, numerator3, 0, VALUE_SIZE);
+                byte[] denominator3 = new byte[VALUE_SIZE];
+                Array.Copy(value, 20, denominator3, 0, VALUE_SIZE);
 
-                double h = (double)BitConverterEx.ToInt32(array, 0, isLittleEndian) / (double)BitConverterEx.ToInt32(denominator, 0, isLittleEndian);
-                double m = (double)BitConverterEx.ToInt32(numerator, 0, isLittleEndian) / (double)BitConverterEx.ToInt32(denominator2, 0, isLittleEndian);
-                double s = (double)BitConverterEx.ToInt32(numerator2, 0, isLittleEndian) / (double)BitConverterEx.ToInt32(denominator3, 0, isLittleEndian);
+                double h = (double)BitConverterEx.ToInt32(numerator, 0, isLittleEndian) / (double)BitConverterEx.ToInt32(denominator, 0, isLittleEndian);
+                double m = (double)BitConverterEx.ToInt32(numerator2, 0, isLittleEndian) / (double)BitConverterEx.ToInt32(denominator2, 0, isLittleEndian);
+                double s = (double)BitConverterEx.ToInt32(numerator3, 0, isLittleEndian) / (double)BitConverterEx.ToInt32(denominator3, 0, isLittleEndian);
 
                 lat = sb.Append(h.ToString()).Append("°").Append(m.ToString()).Append("' ").Append(s.ToString()).Append("\" ").ToString();
             }
@@ -2195,22 +2194,22 @@ namespace RALVIRIX.ME2.exif
             {
                 StringBuilder sb = new StringBuilder();
 
-                byte[] array = new byte[MDAT_SIZE / 2];
-                Array.Copy(value, 0, array, 0, MDAT_SIZE / 2);
-                byte[] denominator = new byte[MDAT_SIZE / 2];
-                Array.Copy(value, 4, denominator, 0, MDAT_SIZE / 2);
-                byte[] numerator = new byte[MDAT_SIZE / 2];
-                Array.Copy(value, 8, numerator, 0, MDAT_SIZE / 2);
-                byte[] denominator2 = new byte[MDAT_SIZE / 2];
-                Array.Copy(value, 12, denominator2, 0, MDAT_SIZE / 2);
-                byte[] numerator2 = new byte[MDAT_SIZE / 2];
-                Array.Copy(value, 16, numerator2, 0, MDAT_SIZE / 2);
-                byte[] denominator3 = new byte[MDAT_SIZE / 2];
-                Array.Copy(value, 20, denominator3, 0, MDAT_SIZE / 2);
+                byte[] numerator = new byte[VALUE_SIZE];
+                Array.Copy(value, 0, numerator, 0, VALUE_SIZE);
+                byte[] denominator = new byte[VALUE_SIZE];
+                Array.Copy(value, 4, denominator, 0, VALUE_SIZE);
+                byte[] numerator2 = new byte[VALUE_SIZE];
+                Array.Copy(value, 8, numerator2, 0, VALUE_SIZE);
+                byte[] denominator2 = new byte[VALUE_SIZE];
+                Array.Copy(value, 12, denominator2, 0, VALUE_SIZE);
+                byte[] numerator3 = new byte[VALUE_SIZE];
+                Array.Copy(value, 16, numerator3, 0, VALUE_SIZE);
+                byte[] denominator3 = new byte[VALUE_SIZE];
+                Array.Copy(value, 20, denominator3, 0, VALUE_SIZE);
 
-                double h = (double)BitConverterEx.ToInt32(array, 0, isLittleEndian) / (double)BitConverterEx.ToInt32(denominator, 0, isLittleEndian);
-                double m = (double)BitConverterEx.ToInt32(numerator, 0, isLittleEndian) / (double)BitConverterEx.ToInt32(denominator2, 0, isLittleEndian);
-                double s = (double)BitConverterEx.ToInt32(numerator2, 0, isLittleEndian) / (double)BitConverterEx.ToInt32(denominator3, 0, isLittleEndian);
+                double h = (double)BitConverterEx.ToInt32(numerator, 0, isLittleEndian) / (double)BitConverterEx.ToInt32(denominator, 0, isLittleEndian);
+                double m = (double)BitConverterEx.ToInt32(numerator2, 0, isLittleEndian) / (double)BitConverterEx.ToInt32(denominator2, 0, isLittleEndian);
+                double s = (double)BitConverterEx.ToInt32(numerator3, 0, isLittleEndian) / (double)BitConverterEx.ToInt32(denominator3, 0, isLittleEndian);
 
                 lon = sb.Append(h.ToString()).Append("°").Append(m.ToString()).Append("' ").Append(s.ToString()).Append("\" ").ToString();
             }
@@ -2322,7 +2321,7 @@ namespace RALVIRIX.ME2.exif
             return result;
         }
 
-        private static Segment SetModifyDataAndSoftware(string fileName)
+        private static Segment SetModifyDateAndSoftware(string fileName)
         {
             Segment app1Segment = GetUdtaSegments(SplitMovFile(fileName)).Find(
                 delegate(Segment v)
@@ -2336,7 +2335,7 @@ namespace RALVIRIX.ME2.exif
                 byte[] exifData = new byte[0];
                 byte[] exifDataValue = new byte[0];
                 int entry = 0;
-                int dataTimeOffset = 0;
+                int dateTimeOffset = 0;
                 int softTagOffset = 0;
                 int softTagCount = 0;
                 bool isLittleEndian = true;
@@ -2361,9 +2360,9 @@ namespace RALVIRIX.ME2.exif
 
                 for (int i = 0; i < entry; i++)
                 {
-                    byte[] tagData = new byte[2], elementsOffset = new byte[MDAT_SIZE / 2];
+                    byte[] tagData = new byte[2], elementsOffset = new byte[VALUE_SIZE];
                     Array.Copy(exifData, 2 + (i * 12), tagData, 0, 2);
-                    int pos = 2 + (i * 12) + 8;
+                    int pos = 2 + (i * 12) + VALUE_POS;
                     int tag = BitConverterEx.ToUInt16(tagData, 0, isLittleEndian);
                     if (tag == 0x0131)
                     {
@@ -2375,7 +2374,7 @@ namespace RALVIRIX.ME2.exif
                     else if (tag == 0x0132)
                     {
                         Array.Copy(exifData, pos, elementsOffset, 0, 4);
-                        dataTimeOffset = BitConverterEx.ToInt32(elementsOffset, 0, isLittleEndian);
+                        dateTimeOffset = BitConverterEx.ToInt32(elementsOffset, 0, isLittleEndian);
                     }
                 }
 
@@ -2397,15 +2396,15 @@ namespace RALVIRIX.ME2.exif
                     }
                 }
 
-                if (dataTimeOffset != 0)
+                if (dateTimeOffset != 0)
                 {
                     // 変更を行う時はheaderサイズを引いて計算する
-                    dataTimeOffset = dataTimeOffset - defaultOffset;
+                    dateTimeOffset = dateTimeOffset - defaultOffset;
                     string nowDateTime = DateTime.Now.ToString("yyyy:MM:dd HH:mm:ss");
-                    byte[] dataTime = new byte[0];
-                    dataTime = Encoding.Default.GetBytes(nowDateTime + "\0");
+                    byte[] dateTime = new byte[0];
+                    dateTime = Encoding.Default.GetBytes(nowDateTime + "\0");
 
-                    Array.Copy(dataTime, 0, exifDataValue, dataTimeOffset, dataTime.Length);
+                    Array.Copy(dateTime, 0, exifDataValue, dateTimeOffset, dateTime.Length);
                 }
 
                 app1Segment.SetData(5, exifDataValue);
