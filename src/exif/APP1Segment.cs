@@ -282,10 +282,10 @@ namespace RALVIRIX.ME2.exif
             _dataList.Add(sd);
 
             // バイトオーダの判定.
-            byte[] ii = sd.GetData(false);
-            byte[] val1 = new byte[2];
-            System.Array.Copy(ii, 0, val1, 0, 2);
-            _isLittleEndian = System.BitConverter.ToInt16(val1, 0) == MOTOROLA_BYTE_ORDER ? false : true;
+            byte[] tiffHeader = sd.GetData(false);
+            byte[] byteOrder = new byte[2];
+            System.Array.Copy(tiffHeader, 0, byteOrder, 0, 2);
+            _isLittleEndian = System.BitConverter.ToInt16(byteOrder, 0) != MOTOROLA_BYTE_ORDER;
 
 
             // ZeroIfdエントリ件数の取得.
@@ -308,7 +308,7 @@ namespace RALVIRIX.ME2.exif
                 next -= seekHead;
 
                 // ZeroIfdValueの先頭位置を設定.
-                sd = new SegmentData(fileData, ref seekHead, (int)Key.ZeroIfdValue, (int)next + segmentBodyPos);
+                sd = new SegmentData(fileData, ref seekHead, (int)Key.ZeroIfdValue, next + segmentBodyPos);
                 _dataList.Add(sd);
 
                 // 1番目のエリアエントリ件数の取得.
@@ -333,12 +333,12 @@ namespace RALVIRIX.ME2.exif
                 if (offset > seekHead)
                 {
                     int len = offset - seekHead;
-                    sd = new SegmentData(fileData, ref seekHead, (int)Key.FirstIfdValue, (int)len);
+                    sd = new SegmentData(fileData, ref seekHead, (int)Key.FirstIfdValue, len);
                     _dataList.Add(sd);
                 }
 
                 // 静止画データの先頭位置を設定.
-                sd = new SegmentData(fileData, ref seekHead, (int)Key.FirstIfdImage, (int)size);
+                sd = new SegmentData(fileData, ref seekHead, (int)Key.FirstIfdImage, size);
                 _dataList.Add(sd);
             }
         }
@@ -354,11 +354,11 @@ namespace RALVIRIX.ME2.exif
             SegmentData sd;
 
             // セグメントのバイト数を取得.
-            int plen = (int)GetSegmentData((int)Key.Size).GetDataToInt(false) + 2;
+            int plen = GetSegmentData((int)Key.Size).GetDataToInt(false) + 2;
             if (head + plen > seekHead)
             {
                 int len = head + plen - seekHead;
-                sd = new SegmentData(fileData, ref seekHead, (int)Key.Dummy, (int)len);
+                sd = new SegmentData(fileData, ref seekHead, (int)Key.Dummy, len);
                 _dataList.Add(sd);
             }
         }
@@ -378,20 +378,20 @@ namespace RALVIRIX.ME2.exif
             for (int i = 0; i < entry; i++)
             {
                 // タグIDを取得.
-                byte[] tagid = new byte[(int)ENTRY_SIZE];
-                byte[] value = new byte[(int)VALUE_SIZE];
-                System.Array.Copy(ifd, (int)(2 + i * IFD_ENTRY_SIZE), tagid, 0, (int)ENTRY_SIZE);
+                byte[] tagid = new byte[ENTRY_SIZE];
+                byte[] value = new byte[VALUE_SIZE];
+                System.Array.Copy(ifd, 2 + i * IFD_ENTRY_SIZE, tagid, 0, ENTRY_SIZE);
                 int tid = BitConverterEx.ToUInt16(tagid, 0, _isLittleEndian);
-                int counter = 2 + i * IFD_ENTRY_SIZE + VALUE_POS;
+                int valuePos = 2 + i * IFD_ENTRY_SIZE + VALUE_POS;
 
                 if (tid == STRIP_OFFSETS_TAG)
                 {
-                    System.Array.Copy(ifd, (int)(counter), value, 0, (int)VALUE_SIZE);
+                    System.Array.Copy(ifd, valuePos, value, 0, VALUE_SIZE);
                     offset = BitConverterEx.ToInt32(value, 0, _isLittleEndian);
                 }
                 else if (tid == STRIP_BYTE_COUNTS_TAG)
                 {
-                    System.Array.Copy(ifd, (int)(counter), value, 0, (int)VALUE_SIZE);
+                    System.Array.Copy(ifd, valuePos, value, 0, VALUE_SIZE);
                     size = BitConverterEx.ToInt32(value, 0, _isLittleEndian);
                 }
             }

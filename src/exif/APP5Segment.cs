@@ -326,14 +326,14 @@ namespace RALVIRIX.ME2.exif
             itemData = GetSegmentData((int)Key.ItemText).GetData(_isLittleEndian);
             enc = Encode.GetEncode(GetSegmentData((int)Key.CharCode).GetData(_isLittleEndian));
 
-            string[] tmp1 = GetMemoData(titleData, num, enc);
-            string[] tmp2 = GetMemoData(itemData, num, enc);
+            string[] titleTexts = GetMemoData(titleData, num, enc);
+            string[] itemTexts = GetMemoData(itemData, num, enc);
 
-            for (int i = 0; i < tmp1.Length; i++)
+            for (int i = 0; i < titleTexts.Length; i++)
             {
-                ret.Add(new string[] { tmp1[i], i < tmp2.Length ? tmp2[i] : string.Empty });
+                ret.Add(new string[] { titleTexts[i], i < itemTexts.Length ? itemTexts[i] : string.Empty });
             }
-            for (int i = tmp1.Length; i < num; i++)
+            for (int i = titleTexts.Length; i < num; i++)
             {
                 ret.Add(new string[] { string.Empty, string.Empty });
             }
@@ -488,7 +488,7 @@ namespace RALVIRIX.ME2.exif
             int titleLen = data.GetDataToInt(_isLittleEndian) - 2;
 
             // タイトルの取得.
-            data = new SegmentData(fileData, ref seekHead, (int)Key.TitleText, (int)titleLen);
+            data = new SegmentData(fileData, ref seekHead, (int)Key.TitleText, titleLen);
             _dataList.Add(data);
 
             // 項目ID情報の設定.
@@ -501,7 +501,7 @@ namespace RALVIRIX.ME2.exif
             int itemLen = data.GetDataToInt(_isLittleEndian) - 2;
 
             // 項目の取得.
-            data = new SegmentData(fileData, ref seekHead, (int)Key.ItemText, (int)itemLen);
+            data = new SegmentData(fileData, ref seekHead, (int)Key.ItemText, itemLen);
             _dataList.Add(data);
 
             CreateSegment0BodySub(fileData, ref seekHead);
@@ -539,7 +539,7 @@ namespace RALVIRIX.ME2.exif
                         _dataList.Add(data);
 
                         // データを取得.
-                        data = new SegmentData(fileData, ref seekHead, (int)Key.Dummy, (int)num);
+                        data = new SegmentData(fileData, ref seekHead, (int)Key.Dummy, num);
                         _dataList.Add(data);
                         break;
                     case 0x0010:
@@ -554,7 +554,7 @@ namespace RALVIRIX.ME2.exif
                         _dataList.Add(data);
 
                         // 引用元を取得.
-                        data = new SegmentData(fileData, ref seekHead, (int)Key.RDataText, (int)num);
+                        data = new SegmentData(fileData, ref seekHead, (int)Key.RDataText, num);
                         _dataList.Add(data);
                         break;
                     default:
@@ -576,7 +576,7 @@ namespace RALVIRIX.ME2.exif
             // MultiMedia情報の取得.
             ushort num = (ushort)GetSegmentData((int)Key.Size).GetDataToInt(_isLittleEndian);
             num -= (ushort)18;
-            data = new SegmentData(fileData, ref seekHead, (int)Key.MultiMedia, (int)num);
+            data = new SegmentData(fileData, ref seekHead, (int)Key.MultiMedia, num);
             _dataList.Add(data);
         }
 

@@ -109,7 +109,7 @@ namespace RALVIRIX.ME2.exif
 			"fr",
 			"ko",
 			"zh-CHS",
-			"zh-THT",
+			"zh-CHT",
 			"ru",
 			"pt"
 		};
@@ -160,9 +160,9 @@ namespace RALVIRIX.ME2.exif
 				int value=-1;
 				// Names are compared exactly and case-sensitively; the matching position is used
 				// as an index into _value.
-				int temp = Array.FindIndex(_cultures, (v) => v == cl);
-				if (-1 < temp && temp < _cultures.Length) {
-					value = _value[temp];
+				int index = Array.FindIndex(_cultures, (v) => v == cl);
+				if (-1 < index && index < _cultures.Length) {
+					value = _value[index];
 				}
 				return value;
 			}
@@ -172,26 +172,26 @@ namespace RALVIRIX.ME2.exif
 		/// <para>Function that returns code page by culture.</para>
 		/// <para>Eg. : "ja" -> 932 Japanese Code page</para>
 		/// </summary>
-		/// <param name="cl">culture ex "en", "ja", "ko""zh-CHS" , "zh-THT" ...</param>
+		/// <param name="cl">culture ex "en", "ja", "ko""zh-CHS" , "zh-CHT" ...</param>
 		/// <returns>Returns the code page, or -1.</returns>
 		public int GetCodePage(string cl) {
 			int value = -1;
-			int temp = -1;
+			int index = -1;
 			// Only "ja" and "ru" have their own entries, indexes 2 (932) and 8 (28595); every
 			// other name falls back to index 4, 28591.
 			switch(cl) {
 				case "ja":
-					temp = 2;
+					index = 2;
 					break;
 				case "ru":
-					temp = 8;
+					index = 8;
 					break;
 				default:
-					temp = 4;
+					index = 4;
 					break;
 			}
-			if (-1 < temp && temp < _cultures.Length) {
-				value = _value[temp];
+			if (-1 < index && index < _cultures.Length) {
+				value = _value[index];
 			}
 			return value;
 		}
@@ -202,9 +202,9 @@ namespace RALVIRIX.ME2.exif
 			
 			byte[] cc = new byte[0];
 			// The first match wins, so a code page listed twice always maps to its first header.
-			int value = Array.FindIndex(_value, (v) => v == codepage);
-			if (-1 < value && value < _key.Count) {
-				cc = _key[value];
+			int index = Array.FindIndex(_value, (v) => v == codepage);
+			if (-1 < index && index < _key.Count) {
+				cc = _key[index];
 			}
 			return cc;
 		}

@@ -220,15 +220,15 @@ namespace RALVIRIX.ME2.exif {
     /// </summary>
     private static Size AdjustImageSize(Size baseSize, Size imageSize) {
       Size retImageSize = new Size();
-      float multiple = (float)baseSize.Width / imageSize.Width;
-      float multiple2 = (float)baseSize.Height / imageSize.Height;
+      float widthRatio = (float)baseSize.Width / imageSize.Width;
+      float heightRatio = (float)baseSize.Height / imageSize.Height;
 
-      if(multiple < multiple2) {
-        retImageSize.Width  = (int)(multiple * imageSize.Width);
-        retImageSize.Height = (int)(multiple * imageSize.Height);
+      if(widthRatio < heightRatio) {
+        retImageSize.Width  = (int)(widthRatio * imageSize.Width);
+        retImageSize.Height = (int)(widthRatio * imageSize.Height);
       } else {
-        retImageSize.Width  = (int)(multiple2 * imageSize.Width);
-        retImageSize.Height = (int)(multiple2 * imageSize.Height);
+        retImageSize.Width  = (int)(heightRatio * imageSize.Width);
+        retImageSize.Height = (int)(heightRatio * imageSize.Height);
       }
       return retImageSize;
     }

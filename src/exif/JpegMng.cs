@@ -361,7 +361,7 @@ namespace RALVIRIX.ME2.exif
                     byte[] tag = new byte[2];//ZeroIfdのうち、すべてを操作
                     byte[] val = new byte[4];
                     Array.Copy(ZeroIfd, 2 + (i * 12), tag, 0, 2);
-                    int offset = 2 + (i * 12) + 8;
+                    int offset = 2 + (i * 12) + VALUE_POS;
                     // 0x8769 is the Exif IFD pointer; its value is an offset from the TIFF header.
                     if (BitConverterEx.ToUInt16(tag, 0, isLittleEndian) == 0x8769)
                     {
@@ -431,7 +431,7 @@ namespace RALVIRIX.ME2.exif
                     byte[] tag = new byte[2];//ZeroIfdのうち、すべてを操作
                     byte[] val = new byte[4];
                     Array.Copy(ZeroIfd, 2 + (i * 12), tag, 0, 2);
-                    int offset = 2 + (i * 12) + 8;
+                    int offset = 2 + (i * 12) + VALUE_POS;
                     if (BitConverterEx.ToUInt16(tag, 0, isLittleEndian) == 0x8769)
                     {
                         Array.Copy(ZeroIfd, offset, val, 0, 4);
@@ -548,7 +548,7 @@ namespace RALVIRIX.ME2.exif
                 byte[] fileData = File.ReadAllBytes(fileName);
 
                 int head = 0;
-                int size = 0;
+                int firstRmeta = 0;
 
                 // Parsing continues only while a known marker starts at head. The first byte pair
                 // that is not a known marker stops the scan, so entropy-coded data after SOS is
@@ -563,7 +563,7 @@ namespace RALVIRIX.ME2.exif
                             isLoop = true;
 
                             Segment segment = factory.Create(marker);
-                            if (segment.SetData(fileData, ref head, ref size))
+                            if (segment.SetData(fileData, ref head, ref firstRmeta))
                             {
                                 //セグメントに値をセットできたセグメントのみ
                                 //endiv用セグメントは値がないためセグメント自体を作らない
@@ -619,17 +619,17 @@ namespace RALVIRIX.ME2.exif
                             //波形データのノード再生時間の16進数字列
                             byte[] wavetimesize = new byte[4];
                             Array.Copy(temp, offset, wavetimesize, 0, 4);
-                            int i = BitConverterEx.ToInt32(wavetimesize, 0, isLittleEndian); //波形データのノード再生時間の数値　バイト数
+                            int waveLength = BitConverterEx.ToInt32(wavetimesize, 0, isLittleEndian); //波形データのノード再生時間の数値　バイト数
                             offset += 4;
                             // A length that is negative or runs past the MultiMedia data throws;
                             // the catch below then drops this and all later recordings.
-                            if (i < 0 || i > temp.Length - offset)
+                            if (waveLength < 0 || waveLength > temp.Length - offset)
                             {
                                 throw new ArgumentOutOfRangeException("wavetimesize");
                             }
-                            byte[] wavedata = new byte[i];
-                            Array.Copy(temp, offset, wavedata, 0, i);
-                            offset += i;
+                            byte[] wavedata = new byte[waveLength];
+                            Array.Copy(temp, offset, wavedata, 0, waveLength);
+                            offset += waveLength;
                             
                             waveDataList.Add(wavedata);
 
@@ -707,7 +707,7 @@ namespace RALVIRIX.ME2.exif
         /// <param name="marker">マーカ</param>
         private static Boolean CompareMarkerCode(byte[] fileData, int head, int marker)
         {
-            bool loop = false;
+            bool isMatch = false;
             int markerInJpg;
             byte[] data = new byte[2];
             // This needs a byte after the pair, so a marker in the last two bytes of the file is
@@ -719,9 +719,9 @@ namespace RALVIRIX.ME2.exif
                 // value from BitConverter on a little-endian host.
                 Array.Reverse(data);//read時はエンディアンを考慮しない
                 markerInJpg = BitConverter.ToUInt16(data, 0);
-                loop = (marker == markerInJpg) ? true : false;
+                isMatch = marker == markerInJpg;
             }
-            return loop;
+            return isMatch;
         }
 
         /// <summary> Waveデータ結合</summary>
@@ -775,7 +775,7 @@ namespace RALVIRIX.ME2.exif
                         Array.Resize(ref ret, (retLength + temp.Length));
                         Array.Copy(temp, 0, ret, retLength, temp.Length);
                         //data
-                        temp = BitConverter.GetBytes((int)(soundData.Length));
+                        temp = BitConverter.GetBytes(soundData.Length);
                         retLength = ret.Length;
                         Array.Resize(ref ret, (retLength + temp.Length));
                         Array.Copy(temp, 0, ret, retLength, temp.Length);
@@ -874,16 +874,16 @@ namespace RALVIRIX.ME2.exif
                 /*波形データのノード再生時間の16進数字列4*/
                 byte[] wavetimesize = new byte[4];
                 Array.Copy(temp, offset, wavetimesize, 0, 4);
-                Int32 i = BitConverterEx.ToInt32(wavetimesize, 0, isLittleEndian); //波形データのノード再生時間の数値　バイト数
+                Int32 waveLength = BitConverterEx.ToInt32(wavetimesize, 0, isLittleEndian); //波形データのノード再生時間の数値　バイト数
                 offset += 4;
-                if (i < 0 || i > temp.Length - offset)
+                if (waveLength < 0 || waveLength > temp.Length - offset)
                 {
                     throw new ArgumentOutOfRangeException("wavetimesize");
                 }
                 /*波形データのサウンドメモの値　一行目の10または2行目のバイナリデータ*/
-                byte[] wavedata = new byte[i];
-                Array.Copy(temp, offset, wavedata, 0, i);
-                offset += i;
+                byte[] wavedata = new byte[waveLength];
+                Array.Copy(temp, offset, wavedata, 0, waveLength);
+                offset += waveLength;
 
                 result = HasRiffHeader(temp);
             }
@@ -914,16 +914,16 @@ namespace RALVIRIX.ME2.exif
                             /*波形データのノード再生時間の16進数字列4*/
                             byte[] wavetimesize = new byte[4];
                             Array.Copy(temp, offset, wavetimesize, 0, 4);
-                            Int32 i = BitConverterEx.ToInt32(wavetimesize, 0, isLittleEndian); //波形データのノード再生時間の数値　バイト数
+                            Int32 waveLength = BitConverterEx.ToInt32(wavetimesize, 0, isLittleEndian); //波形データのノード再生時間の数値　バイト数
                             offset += 4;
-                            if (i < 0 || i > temp.Length - offset)
+                            if (waveLength < 0 || waveLength > temp.Length - offset)
                             {
                                 throw new ArgumentOutOfRangeException("wavetimesize");
                             }
                             /*波形データのサウンドメモの値　一行目の10または2行目のバイナリデータ*/
-                            byte[] wavedata = new byte[i];
-                            Array.Copy(temp, offset, wavedata, 0, i);
-                            offset += i;
+                            byte[] wavedata = new byte[waveLength];
+                            Array.Copy(temp, offset, wavedata, 0, waveLength);
+                            offset += waveLength;
 
                             hasRiff = HasRiffHeader(temp);
                         }
@@ -1004,7 +1004,7 @@ namespace RALVIRIX.ME2.exif
                     // and the value at +8 gives its offset.
                     Array.Copy(data, (offset + 2 + (i * 12)) + 4, length, 0, 4);
                     makerNoteLength = BitConverterEx.ToInt32(length, 0, isLittleEndian);
-                    Array.Copy(data, (offset + 2 + (i * 12)) + 8, val, 0, 4);
+                    Array.Copy(data, (offset + 2 + (i * 12)) + VALUE_POS, val, 0, 4);
                     makerNoteOffset = BitConverterEx.ToInt32(val, 0, isLittleEndian);
                     break;
                 }
@@ -1042,9 +1042,9 @@ namespace RALVIRIX.ME2.exif
             // The entry count is at byte 8 and entries begin at byte 10, each 12 bytes: tag 2,
             // type 2, count 4, value 4.
             Array.Copy(data, 8, temp2byte, 0, 2);
-            int iihIfdNumber = BitConverterEx.ToUInt16(temp2byte, 0, isLittleEndian);
+            int makerNoteEntryNumber = BitConverterEx.ToUInt16(temp2byte, 0, isLittleEndian);
 
-            for (i = 0; i < iihIfdNumber; i++)
+            for (i = 0; i < makerNoteEntryNumber; i++)
             {
                 //1ifdあたり12byte
                 byte[] tag = new byte[2];
@@ -1054,15 +1054,15 @@ namespace RALVIRIX.ME2.exif
                 // (clip size), because this maker note is always read big-endian.
                 if (tag[0] == 0x10 && tag[1] == 0x04)
                 {
-                    Array.Copy(data, (8 + 2 + (i * 12)) + 8, val, 0, 4);
+                    Array.Copy(data, (8 + 2 + (i * 12)) + VALUE_POS, val, 0, 4);
                     clipInfo.clipOffset = BitConverterEx.ToInt32(val, 0, isLittleEndian);
                     // Records where the offset value sits inside the Exif data (the part of APP1
                     // after the header), so setClipOffset can overwrite those 4 bytes later.
-                    clipInfo.clipPosition = makerNoteOffset + 8 + 2 + (i * 12) + 8;
+                    clipInfo.clipPosition = makerNoteOffset + 8 + 2 + (i * 12) + VALUE_POS;
                 }
                 else if (tag[0] == 0x10 && tag[1] == 0x05)
                 {
-                    Array.Copy(data, (8 + 2 + (i * 12)) + 8, val, 0, 4);
+                    Array.Copy(data, (8 + 2 + (i * 12)) + VALUE_POS, val, 0, 4);
                     clipInfo.clipSize = BitConverterEx.ToInt32(val, 0, isLittleEndian);
                 }
             }
@@ -1153,7 +1153,7 @@ namespace RALVIRIX.ME2.exif
                     byte[] tag = new byte[2];//ZeroIfdのうち、すべてを操作
                     byte[] val = new byte[4];
                     Array.Copy(ZeroIfd, 2 + (i * 12), tag, 0, 2);
-                    int offset = 2 + (i * 12) + 8;
+                    int offset = 2 + (i * 12) + VALUE_POS;
                     if (BitConverterEx.ToUInt16(tag, 0, isLittleEndian) == 0x8769)
                     {
                         Array.Copy(ZeroIfd, offset, val, 0, 4);
@@ -1184,8 +1184,8 @@ namespace RALVIRIX.ME2.exif
                             // Subtracting difference means that if the rewritten segments are 20
                             // bytes larger (difference = -20), an offset of 5000 becomes 5020.
                             Array.Copy(BitConverterEx.GetBytesInt32(clipInfo.clipOffset - difference, false), 0, app1All, APP1_HEADER + clipInfo.clipPosition, 4);
-                            int firstRmeta = 0;//参照のみ
-                            app1Segment.SetData(app1All, ref firstRmeta);
+                            int seekHead = 0;//参照のみ
+                            app1Segment.SetData(app1All, ref seekHead);
                         }
                     }
                 }

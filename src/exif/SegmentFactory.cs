@@ -7,9 +7,9 @@ namespace RALVIRIX.ME2.exif {
     /// Maps a JPEG marker to its segment type; only APP1 and APP5 get a parser, any other marker
     /// gets a DummySegment, so the result is never null.
     /// </summary>
-    public Segment Create(int maker) {
+    public Segment Create(int marker) {
       Segment seg = null;
-      switch(maker) {
+      switch(marker) {
       case APP1_MARKER:
         seg = new APP1Segment();
         break;
