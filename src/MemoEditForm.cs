@@ -152,17 +152,17 @@ namespace RALVIRIX.ME2.src
             // and including index. With SoundInfo = [true, false, true], index 2 gives 1, which
             // makes the file name WaveFileName + "1.wav". It returns -1 when SoundInfo is null or
             // index is out of range.
-            int mIndex = -1;
+            int soundIndex = -1;
 
             if (_data.SoundInfo != null && index > -1 && index < _data.SoundInfo.Count)
             {
                 for (int cnt = 0; cnt < (index + 1); cnt++)
                 {
-                    if (_data.SoundInfo[cnt]) mIndex++;
+                    if (_data.SoundInfo[cnt]) soundIndex++;
                 }
             }
 
-            return mIndex;
+            return soundIndex;
         }
         /*  
          *  変数 txtItem と txtMemo にコメントデータをセットする
@@ -562,9 +562,9 @@ namespace RALVIRIX.ME2.src
             bool isMemoUpdate = false;
             int saveIndex = 0;
             int selNum = 0;
-            ListView.SelectedListViewItemCollection TempItems = lvwMemoInfo.SelectedItems;
+            ListView.SelectedListViewItemCollection items = lvwMemoInfo.SelectedItems;
             try{
-                foreach (ListViewItem item in TempItems)
+                foreach (ListViewItem item in items)
                 {
                     //選択された行を取得
                     saveIndex = item.Index;
@@ -624,7 +624,7 @@ namespace RALVIRIX.ME2.src
             // Thread-local hook (no module handle, current thread id), so only windows created on
             // the UI thread are seen.
             hookProc = HookProc;
-            hHook = SetWindowsHookEx(WH_CBT, hookProc, IntPtr.Zero, (IntPtr)GetCurrentThreadId());
+            hHook = SetWindowsHookEx(WH_CBT, hookProc, IntPtr.Zero, GetCurrentThreadId());
         }
 
         IntPtr HookProc(int nCode, IntPtr wParam, IntPtr lParam)
@@ -635,8 +635,8 @@ namespace RALVIRIX.ME2.src
             // at once, so later windows on this thread keep their own captions.
             if (nCode == HCBT_ACTIVATE)
             {
-                SetDlgItemText(wParam, 1, lblDiscard.Text);
-                SetDlgItemText(wParam, 2, btnCancel.Text);
+                SetDlgItemText(wParam, ID_BUT_OK, lblDiscard.Text);
+                SetDlgItemText(wParam, ID_BUT_CANCEL, btnCancel.Text);
 
 
                 // フックを終了する。

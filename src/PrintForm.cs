@@ -53,7 +53,7 @@ namespace RALVIRIX.ME2.src
             _data.ReadDefault();
             // Controls are filled from _data before the font list is built. The font combos are
             // then set by index below.
-            this.InitConponentState();
+            this.InitComponentState();
             // 言語環境を考慮したフォント名の初期設定
             InstalledFontCollection fonts = new InstalledFontCollection();
             foreach (FontFamily family in fonts.Families)
@@ -66,7 +66,7 @@ namespace RALVIRIX.ME2.src
                 }
             }
             fonts.Dispose();
-            int nameIndex = cmbFontName.Items.IndexOf(_data.TitleFont.Name.ToString());
+            int nameIndex = cmbFontName.Items.IndexOf(_data.TitleFont.Name);
             int sizeIndex = cmbFontSize.Items.IndexOf(_data.TitleFont.Size.ToString());
             // If the saved font name or size is not in the list, the first item is selected
             // instead.
@@ -110,7 +110,7 @@ namespace RALVIRIX.ME2.src
         /// <summary>
         /// 印刷オプション情報によるコンポーネントの初期値設定
         /// </summary>
-        private void InitConponentState()
+        private void InitComponentState()
         {
             // 印刷タブ
             cmbPageNum.Text             = _data.PrintImageNum.ToString();
@@ -296,21 +296,16 @@ namespace RALVIRIX.ME2.src
             dialog.Document = _printDocument;
             if (dialog.ShowDialog() == DialogResult.OK)
             {
-                int intWork;
                 // Margins hold hundredths of an inch. Each margin is scaled by 2.54 and rounded,
                 // so 100 becomes 254. This only runs on OK, so Cancel leaves the margins as they
                 // were.
-                intWork = (int)Math.Round(dialog.PageSettings.Margins.Left * 2.54);
-                dialog.PageSettings.Margins.Left = intWork;
+                dialog.PageSettings.Margins.Left = (int)Math.Round(dialog.PageSettings.Margins.Left * 2.54);
 
-                intWork = (int)Math.Round(dialog.PageSettings.Margins.Right * 2.54);
-                dialog.PageSettings.Margins.Right = intWork;
+                dialog.PageSettings.Margins.Right = (int)Math.Round(dialog.PageSettings.Margins.Right * 2.54);
 
-                intWork = (int)Math.Round(dialog.PageSettings.Margins.Top * 2.54);
-                dialog.PageSettings.Margins.Top = intWork;
+                dialog.PageSettings.Margins.Top = (int)Math.Round(dialog.PageSettings.Margins.Top * 2.54);
 
-                intWork = (int)Math.Round(dialog.PageSettings.Margins.Bottom * 2.54);
-                dialog.PageSettings.Margins.Bottom = intWork;
+                dialog.PageSettings.Margins.Bottom = (int)Math.Round(dialog.PageSettings.Margins.Bottom * 2.54);
             }
         }
 
@@ -533,7 +528,7 @@ namespace RALVIRIX.ME2.src
                 txtTitle.ReadOnly     = true;
                 if (3 <= _data.NodePath.Length)
                 {
-                    // Same title text as in InitConponentState, with the same three-character
+                    // Same title text as in InitComponentState, with the same three-character
                     // minimum.
                     txtTitle.Text         = _data.NodePath.Remove(2, 1);
                 }
