@@ -16,7 +16,7 @@ namespace RALVIRIX.ME2.src
         private void InitializeComponent()
         {
             this.vsbScrollBar = new System.Windows.Forms.VScrollBar();
-            this.gbwDrawThumbnail = new System.ComponentModel.BackgroundWorker();
+            this.bgwDrawThumbnail = new System.ComponentModel.BackgroundWorker();
             this.SuspendLayout();
             // 
             // vsbScrollBar
@@ -29,10 +29,10 @@ namespace RALVIRIX.ME2.src
             this.vsbScrollBar.TabIndex = 0;
             this.vsbScrollBar.ValueChanged += new System.EventHandler(this.vsbScrollBar_ValueChanged);
             // 
-            // gbwDrawThumbnail
+            // bgwDrawThumbnail
             // 
-            this.gbwDrawThumbnail.WorkerReportsProgress = true;
-            this.gbwDrawThumbnail.DoWork += new System.ComponentModel.DoWorkEventHandler(this.gbwDrawThumbnail_DoWork);
+            this.bgwDrawThumbnail.WorkerReportsProgress = true;
+            this.bgwDrawThumbnail.DoWork += new System.ComponentModel.DoWorkEventHandler(this.bgwDrawThumbnail_DoWork);
             // 
             // FlowLayoutControl
             // 
@@ -46,6 +46,6 @@ namespace RALVIRIX.ME2.src
         }
 
         private System.Windows.Forms.VScrollBar vsbScrollBar;
-        private System.ComponentModel.BackgroundWorker gbwDrawThumbnail;
+        private System.ComponentModel.BackgroundWorker bgwDrawThumbnail;
     }
 }

@@ -59,7 +59,7 @@ namespace RALVIRIX.ME2.src
             _isDrawStop = false;
             _isRedraw = true;
 
-            if (this.gbwDrawThumbnail.IsBusy)
+            if (this.bgwDrawThumbnail.IsBusy)
             {
                 this.StopDraw(delegate
                 {
@@ -97,8 +97,8 @@ namespace RALVIRIX.ME2.src
         {
             //draw disp item max cols (y)
             this._cols = (this.ClientSize.Width - this.vsbScrollBar.Width) / GRID_WIDTH;
-            //draw disp item max cols (x)
-            int x = this.ClientSize.Height / GRID_HEIGHT;
+            //draw disp item visible rows
+            int visibleRows = this.ClientSize.Height / GRID_HEIGHT;
 
             int cntItem = this._thumbItemMng.GetItemCount();
 
@@ -111,9 +111,9 @@ namespace RALVIRIX.ME2.src
                 this.vsbScrollBar.Minimum = 0;
 
                 //scroll range max = (draw disp item max rows (y) - draw disp item max cols (y) ) * dip
-                this.vsbScrollBar.Maximum = (_rows - x) * SCALE;
+                this.vsbScrollBar.Maximum = (_rows - visibleRows) * SCALE;
 
-                if (_rows <= x)
+                if (_rows <= visibleRows)
                 {
                     this.vsbScrollBar.Visible = false;
                 }
@@ -472,7 +472,7 @@ namespace RALVIRIX.ME2.src
                                 }
                             }
                         }
-                        if (0 < (ret & (int)HitInfo.DispClipInto))
+                        if (0 < (ret & (int)HitInfo.DispClipInfo))
                         {
                             if (thumbItem.Data.HasClipInfo)
                             {
@@ -550,15 +550,15 @@ namespace RALVIRIX.ME2.src
         {
             this.Refresh();
 
-            if (gbwDrawThumbnail.IsBusy!=true)
+            if (bgwDrawThumbnail.IsBusy!=true)
             {
                 // Start the asynchronous operation.
-                gbwDrawThumbnail.RunWorkerAsync();
+                bgwDrawThumbnail.RunWorkerAsync();
             }
         }
 
         private delegate void RefreshDelegate();
-        private void gbwDrawThumbnail_DoWork(object sender, DoWorkEventArgs e)
+        private void bgwDrawThumbnail_DoWork(object sender, DoWorkEventArgs e)
         {
             // While this is true, DrawBase starts no loader and a running loader breaks out.
             _isScroll = true;

@@ -52,21 +52,21 @@ namespace RALVIRIX.ME2.src
             int max = _imgIdx + Num;
             int imageNo = 0;
 
-            Rectangle magree = e.MarginBounds;
+            Rectangle marginBounds = e.MarginBounds;
             Rectangle[] imgRect = new Rectangle[Num];
             Point[] memoPos = new Point[Num];
 
             try
             {
                 //印刷領域からヘッダとフッタの分を除く
-                DrawHeader(e.Graphics, ref magree, title);
-                // Header and footer each shrink magree in place, so both must run before
+                DrawHeader(e.Graphics, ref marginBounds, title);
+                // Header and footer each shrink marginBounds in place, so both must run before
                 // GetImageRect or pictures overlap the title line and page number.
-                DrawFooter(e.Graphics, ref magree);
+                DrawFooter(e.Graphics, ref marginBounds);
 
                 //印刷領域から、画像を印刷する矩形と
                 //メモを印刷する座標を求める
-                GetImageRect(magree, ref imgRect, ref memoPos);
+                GetImageRect(marginBounds, ref imgRect, ref memoPos);
 
                 //ページ上の最後の画像か判定
                 if (max >= _dataList.Count)
@@ -79,11 +79,11 @@ namespace RALVIRIX.ME2.src
                 while (_imgIdx < max)
                 {
                     //ファイルの情報を読み込む
-                    MemoData mList = _dataList[_imgIdx];
+                    MemoData memoData = _dataList[_imgIdx];
 
                     // A file missing on disk still uses up its slot on the page, so the following
                     // pictures keep their positions.
-                    if (!File.Exists(mList.FullPath))
+                    if (!File.Exists(memoData.FullPath))
                     {
                         _imgIdx++;
                         imageNo++;
@@ -91,9 +91,9 @@ namespace RALVIRIX.ME2.src
                     }
                     //印刷しようとしているファイルがＭＯＶファイルかどうかの判定を追加
                     Image fileImg;
-                    if (RALVIRIX.ME2.exif.Common.isMovFile(mList.FullPath))
+                    if (RALVIRIX.ME2.exif.Common.isMovFile(memoData.FullPath))
                     {
-                        fileImg = MovMng.GetMovImage(mList.FullPath);
+                        fileImg = MovMng.GetMovImage(memoData.FullPath);
 
                         if (fileImg == null)
                         {
@@ -104,7 +104,7 @@ namespace RALVIRIX.ME2.src
                     {
                         // The file stream is closed at the end of this block, so the picture is
                         // loaded from a copy in memory that stays open while the picture is used.
-                        using (FileStream stream = new FileStream(mList.FullPath, FileMode.Open, FileAccess.Read))
+                        using (FileStream stream = new FileStream(memoData.FullPath, FileMode.Open, FileAccess.Read))
                         {
                             try
                             {
@@ -130,10 +130,10 @@ namespace RALVIRIX.ME2.src
                         e.Graphics.DrawRectangle(Pens.Black, dest);
                     }
 
-                    string fileName = Path.GetFileName(mList.FullPath);
+                    string fileName = Path.GetFileName(memoData.FullPath);
                     Font font = new Font(_property.TitleFont.FontFamily, 10);
                     SizeF size = e.Graphics.MeasureString(fileName, font);
-                    float x = (float)dest.X + (dest.Width - size.Width) / 2.0F;
+                    float x = dest.X + (dest.Width - size.Width) / 2.0F;
                     float y = (float)dest.Y + (float)dest.Height + 2;
                     if (Properties.Settings.Default.IsPrintFileName)
                     {
@@ -145,13 +145,13 @@ namespace RALVIRIX.ME2.src
                     {
                         //印刷しようとしているファイルがＭＯＶファイルかどうかの判定を追加
                         string dt_str = string.Empty;
-                        if (RALVIRIX.ME2.exif.Common.isMovFile(mList.FullPath))
+                        if (RALVIRIX.ME2.exif.Common.isMovFile(memoData.FullPath))
                         {
-                            dt_str = MovMng.GetDateTimeOriginal(mList.FullPath);
+                            dt_str = MovMng.GetDateTimeOriginal(memoData.FullPath);
                         }
                         else
                         {
-                            DateTime dt = ExifMng.GetDateTimeOriginal(mList.FullPath);
+                            DateTime dt = ExifMng.GetDateTimeOriginal(memoData.FullPath);
                             dt_str = dt.ToString();
                         }
 
@@ -180,16 +180,16 @@ namespace RALVIRIX.ME2.src
                         switch (Num)
                         {
                             case 1:
-                                DrawMemo(e.Graphics, mList.FullPath, dest, 100, 3, true);
+                                DrawMemo(e.Graphics, memoData.FullPath, dest, 100, 3, true);
                                 break;
                             case 2:
                                 Rectangle destImg = 
                                     new Rectangle(memoPos[imageNo].X, memoPos[imageNo].Y, imgRect[0].Width, imgRect[0].Height);
-                                DrawMemo(e.Graphics, mList.FullPath, destImg, 100, 0, false);
+                                DrawMemo(e.Graphics, memoData.FullPath, destImg, 100, 0, false);
                                 break;
                             case 3:
                                 destImg = new Rectangle(memoPos[imageNo].X, memoPos[imageNo].Y, imgRect[0].Width, imgRect[0].Height);
-                                DrawMemo(e.Graphics, mList.FullPath, destImg, 100, 0, false);
+                                DrawMemo(e.Graphics, memoData.FullPath, destImg, 100, 0, false);
                                 break;
                             default:
                                 break;
@@ -222,7 +222,7 @@ namespace RALVIRIX.ME2.src
             Size offset = new Size(5, 5);
 
             //引ほどの大きさ
-            int handWidth = 50;
+            int captionHeight = 50;
 
             //イメージを印刷する矩形を決定する処理
 
@@ -237,7 +237,7 @@ namespace RALVIRIX.ME2.src
             // Each slot gets an equal share of the height. From that share, a 5-unit gap above and
             // below and 50 units for the file name and date lines are removed. With 900 units and
             // 3 pictures, a slot is 300 tall and a picture may be 300 - 10 - 50 = 240 tall.
-            int hight = baseRect.Height / num;
+            int height = baseRect.Height / num;
 
             // When the memo is printed beside two or three pictures, the pictures take the left
             // half of the width and the memo column takes the right half.
@@ -254,13 +254,13 @@ namespace RALVIRIX.ME2.src
             for (int count = 0; count < num; count++)
             {
                 imgRect[count] = new Rectangle(left, top + offset.Height,
-                    width, hight - offset.Height * 2 - handWidth);
+                    width, height - offset.Height * 2 - captionHeight);
 
                 // The memo column starts just right of the picture area, at the same height as the
                 // picture.
                 memoPos[count] = new Point(left + width + offset.Width, top + offset.Height);
 
-                top += hight;
+                top += height;
             }
         }
 
@@ -300,7 +300,7 @@ namespace RALVIRIX.ME2.src
                 if (todayFlag)
                 {
                     SizeF size = g.MeasureString(now, font);
-                    g.DrawString(now, font, Brushes.Black, (float)(baseRect.X + baseRect.Width - size.Width), (float)baseRect.Y);
+                    g.DrawString(now, font, Brushes.Black, baseRect.X + baseRect.Width - size.Width, baseRect.Y);
                     // When both title and date are printed, the header height is taken from the
                     // date text. Both use the same font on the same line, so the heights match.
                     titleHeight = (int)size.Height;
@@ -362,7 +362,7 @@ namespace RALVIRIX.ME2.src
             int marginWidth = 2;
             int offset = 0;
             float maxWidthEx = 0;
-            float maxHight = 0;
+            float maxHeight = 0;
             float maxWidthMemo = 0;
             Point textArea = new Point();
             Rectangle frame = new Rectangle();
@@ -428,12 +428,12 @@ namespace RALVIRIX.ME2.src
                     }
                 }
                 //メモの高さを判定
-                maxHight += (int)g.MeasureString(memo[i][0], font).Height + offset;
+                maxHeight += (int)g.MeasureString(memo[i][0], font).Height + offset;
                 // Entries stop at the first one that would overflow the height. num then counts
                 // only the entries that fit fully.
-                if (maxHight > drawArea.Height)
+                if (maxHeight > drawArea.Height)
                 {
-                    maxHight -= (int)g.MeasureString(memo[i][0], font).Height + offset;
+                    maxHeight -= (int)g.MeasureString(memo[i][0], font).Height + offset;
                     num = i;
                     break;
                 }
@@ -475,11 +475,11 @@ namespace RALVIRIX.ME2.src
                     break;
                 case 2:
                     textArea.X = drawArea.X;
-                    textArea.Y = drawArea.Y + drawArea.Height - (int)maxHight;
+                    textArea.Y = drawArea.Y + drawArea.Height - (int)maxHeight;
                     break;
                 case 3:
                     textArea.X = drawArea.X + drawArea.Width - (int)(maxWidthEx + maxWidthMemo);
-                    textArea.Y = drawArea.Y + drawArea.Height - (int)maxHight;
+                    textArea.Y = drawArea.Y + drawArea.Height - (int)maxHeight;
                     break;
                 default:
                     textArea.X = 0;
@@ -510,8 +510,8 @@ namespace RALVIRIX.ME2.src
                 // box is placed again from the bottom.
                 if (textArea.Y < drawArea.Y + (frameWidth - marginWidth))
                 {
-                    maxHight -= (int)g.MeasureString(memo[num - 1][0], font).Height + offset;
-                    textArea.Y = drawArea.Y + drawArea.Height - (int)maxHight - (frameWidth + marginWidth);
+                    maxHeight -= (int)g.MeasureString(memo[num - 1][0], font).Height + offset;
+                    textArea.Y = drawArea.Y + drawArea.Height - (int)maxHeight - (frameWidth + marginWidth);
                     num--;
                 }
                 frame.X = textArea.X;
@@ -551,7 +551,7 @@ namespace RALVIRIX.ME2.src
                         }
                     }
                 }
-                frame.Height = (int)maxHight + marginWidth * 2;
+                frame.Height = (int)maxHeight + marginWidth * 2;
 
                 //背景色を塗る
                 if (!_property.IsTransparent)
@@ -602,7 +602,7 @@ namespace RALVIRIX.ME2.src
                 ratio = (float)rect.Height / img.Height;
             }
             int imgWidth = (int)(img.Width * ratio);
-            int imgHight = (int)(img.Height * ratio);
+            int imgHeight = (int)(img.Height * ratio);
 
             int px = rect.X;
             int py = rect.Y;
@@ -615,9 +615,9 @@ namespace RALVIRIX.ME2.src
             // up.
             if (_property.PrintImageNum == 1)
             {
-                py += (rect.Height - imgHight) / 2;
+                py += (rect.Height - imgHeight) / 2;
             }
-            return new Rectangle(x, py, imgWidth, imgHight);
+            return new Rectangle(x, py, imgWidth, imgHeight);
         }
     }
 

@@ -204,26 +204,26 @@ namespace RALVIRIX.ME2.src {
         /// </summary>
         /// <param name="g"></param>
         private void DrawIcon(Graphics g) {
-            Image imG = Resources.GPS_f;
-            Icon iM = Resources.memo_f;
-            Image iC = Resources.clip_f;
+            Image gpsImage = Resources.GPS_f;
+            Icon memoIcon = Resources.memo_f;
+            Image clipImage = Resources.clip_f;
 
             if (Data.HasClipInfo) {
-                iC = Resources.clip_t;
+                clipImage = Resources.clip_t;
             }
-            g.DrawImage(iC, _clipIconRect);
+            g.DrawImage(clipImage, _clipIconRect);
 
             if (Data.HasGpsInfo) {
-                imG = Resources.GPS_t;
+                gpsImage = Resources.GPS_t;
             }
-            g.DrawImage(imG, _gpsIconRect);
+            g.DrawImage(gpsImage, _gpsIconRect);
 
             //メモの有無で画像切替え
             if (Data.HasMemoInfo) {
-                iM = Resources.memo_t;
+                memoIcon = Resources.memo_t;
             }
             // The memo image is an Icon, so it is drawn with DrawIcon and not DrawImage.
-            g.DrawIcon(iM, _memoIconRect);
+            g.DrawIcon(memoIcon, _memoIconRect);
         }
 
         /// <summary>
@@ -286,19 +286,19 @@ namespace RALVIRIX.ME2.src {
             // Both scale factors are taken and the smaller one is used, so the image fits the area
             // without cropping. For example, a 300x200 image in 150x150 gives 0.5 and 0.75. It is
             // scaled to 150x100 and moved down by 25. Width and height must be above zero.
-            float tempX = (float)baseRect.Width / (float)width;
-            float tempY = (float)baseRect.Height / (float)height;
-            if (tempX < tempY) {
+            float widthRatio = (float)baseRect.Width / (float)width;
+            float heightRatio = (float)baseRect.Height / (float)height;
+            if (widthRatio < heightRatio) {
                 //Xにあわせる
-                rect.Width = (int)(tempX * width);
-                rect.Height = (int)(tempX * height);
+                rect.Width = (int)(widthRatio * width);
+                rect.Height = (int)(widthRatio * height);
                 rect.X = baseRect.X;
                 rect.Y = baseRect.Y + (baseRect.Height - rect.Height) / 2;
             }
             else {
                 //Yにあわせる
-                rect.Width = (int)(tempY * width);
-                rect.Height = (int)(tempY * height);
+                rect.Width = (int)(heightRatio * width);
+                rect.Height = (int)(heightRatio * height);
                 rect.X = baseRect.X + (baseRect.Width - rect.Width) / 2;
                 rect.Y = baseRect.Y;
             }
@@ -331,7 +331,7 @@ namespace RALVIRIX.ME2.src {
             string tempStr = "";
 
             //表示する文字数
-            int va = str.Length;
+            int charCount = str.Length;
 
             //表示サイズ
             SizeF strSize;
@@ -344,7 +344,7 @@ namespace RALVIRIX.ME2.src {
                 // One character at a time is removed from the end until the text fits the
                 // 150-pixel strip. The result is then centered in the strip.
                 while (_fileNameRect.Width < strSize.Width) {
-                    tempStr = str.Substring(0, --va);
+                    tempStr = str.Substring(0, --charCount);
                     strSize = g.MeasureString(tempStr, font);
                 }
 

@@ -145,6 +145,6 @@ namespace RALVIRIX.ME2.src
         DispFile = 2,
         DispGpsInfoDlg = 4,
         DispMemoInfoDlg = 8,
-        DispClipInto = 16
+        DispClipInfo = 16
     }
 }

@@ -12,7 +12,7 @@ namespace RALVIRIX.ME2.src
         private System.Windows.Forms.ToolStripMenuItem ExitMenuItem;
         private System.Windows.Forms.ToolStripMenuItem HelpMenu;
         private System.Windows.Forms.ToolStripMenuItem VersionInfoMenuItem;
-        private System.Windows.Forms.ToolStripSeparator testToolStripMenuItem;
+        private System.Windows.Forms.ToolStripSeparator toolStripSeparator2;
         private System.Windows.Forms.ImageList lstDirectoryIcon;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator1;
         private System.Drawing.Printing.PrintDocument pdcPrintDoc;
@@ -38,7 +38,7 @@ namespace RALVIRIX.ME2.src
             this.PreviewMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.PrintMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.PrintSettingMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.testToolStripMenuItem = new System.Windows.Forms.ToolStripSeparator();
+            this.toolStripSeparator2 = new System.Windows.Forms.ToolStripSeparator();
             this.ExitMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.HelpMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.VersionInfoMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -106,7 +106,7 @@ namespace RALVIRIX.ME2.src
             this.PreviewMenuItem,
             this.PrintMenuItem,
             this.PrintSettingMenuItem,
-            this.testToolStripMenuItem,
+            this.toolStripSeparator2,
             this.ExitMenuItem});
             this.FileMenu.Name = "FileMenu";
             this.FileMenu.DropDownOpened += new System.EventHandler(this.FileMenu_DropDownOpened);
@@ -152,10 +152,10 @@ namespace RALVIRIX.ME2.src
             this.PrintSettingMenuItem.Name = "PrintSettingMenuItem";
             this.PrintSettingMenuItem.Click += new System.EventHandler(this.PrintSettingMenuItem_Click);
             // 
-            // testToolStripMenuItem
+            // toolStripSeparator2
             // 
-            resources.ApplyResources(this.testToolStripMenuItem, "testToolStripMenuItem");
-            this.testToolStripMenuItem.Name = "testToolStripMenuItem";
+            resources.ApplyResources(this.toolStripSeparator2, "toolStripSeparator2");
+            this.toolStripSeparator2.Name = "toolStripSeparator2";
             // 
             // ExitMenuItem
             // 

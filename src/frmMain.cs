@@ -231,8 +231,7 @@ namespace RALVIRIX.ME2.src
                     try {
                         // Each pattern is queried separately and appended, so the result keeps
                         // pattern order and no duplicate check is made.
-                        string[] tmp = Directory.GetFiles(dirPath, pattern);
-                        fileList.AddRange(tmp);
+                        fileList.AddRange(Directory.GetFiles(dirPath, pattern));
                     } catch (Exception ex) {
                         // A failure on one pattern shows its message and the remaining patterns
                         // are still tried.
@@ -606,13 +605,13 @@ namespace RALVIRIX.ME2.src
 
                     // 表示するファイル拡張子を指定する
                     string[] filePatterns = { "*.jpg", "*.jpeg", "*.mov" };
-                    string[] tmp = GetFileNames(dirPath, filePatterns);
+                    string[] filePaths = GetFileNames(dirPath, filePatterns);
 
                     // アイテムマネージャをクリヤして再登録
                     _thumbItemMng.Clear();
 
                     bool isErr = false;
-                    foreach(string path in tmp)
+                    foreach(string path in filePaths)
                     {
                         // Paths of 261 characters or more are rejected (260 passes, 261 fails).
                         // One such path leaves the whole folder unregistered, yet Draw still runs
@@ -627,7 +626,7 @@ namespace RALVIRIX.ME2.src
                     }
                     if (!isErr)
                     {
-                        _thumbItemMng.AddRange(tmp);
+                        _thumbItemMng.AddRange(filePaths);
                     }
 
                     //---- フォルダ内ファイル名取得完了通知
