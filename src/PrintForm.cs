@@ -429,7 +429,7 @@ namespace RALVIRIX.ME2.src
             // control is already on its last page and Next is turned off. Otherwise the extra step
             // is undone. For example, with 3 pages from page 0 it goes 1, 2, then back to 1.
             ppcPrintPreview.StartPage++;
-            int temp = ppcPrintPreview.StartPage;
+            int nextPage = ppcPrintPreview.StartPage;
             ppcPrintPreview.StartPage++;
             
             int current = ppcPrintPreview.StartPage;
@@ -437,7 +437,7 @@ namespace RALVIRIX.ME2.src
             {
                 btnPrev.Enabled = true;
             }
-            if (temp == current)
+            if (nextPage == current)
             {
                 btnNext.Enabled = false;
             }
