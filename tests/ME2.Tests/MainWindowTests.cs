@@ -28,6 +28,7 @@ namespace RALVIRIX.ME2.Tests
         private void ClickMenu(string name)
         {
             TestUtil.Find<ToolStripMenuItem>(_form, name).PerformClick();
+            TestUtil.WaitForTiles(_form);
         }
 
         [Fact]
@@ -90,6 +91,7 @@ namespace RALVIRIX.ME2.Tests
 
             TestFiles.PlainJpeg(_dir, "b.jpg");
             Assert.True(TestUtil.WaitFor(() => _items.GetItemCount() == 2));
+            TestUtil.WaitForTiles(_form);
         }
 
         [Fact]

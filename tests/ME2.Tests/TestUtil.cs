@@ -39,7 +39,7 @@ namespace RALVIRIX.ME2.Tests
 
         /// <summary>
         /// Expands the tree from the root down to dir, as a user would, and selects it; waits
-        /// until the folder's files are registered.
+        /// until the folder's files are registered and the tiles have settled.
         /// </summary>
         public static TreeNode OpenFolder(RALVIRIX.ME2.src.frmMain form, string dir, int fileCount)
         {
@@ -52,24 +52,35 @@ namespace RALVIRIX.ME2.Tests
             }
             tree.SelectedNode = node;
             WaitFor(() => RALVIRIX.ME2.src.ThumbItemMng.GetInstance().GetItemCount() == fileCount);
+            WaitForTiles(form);
             return node;
         }
 
         /// <summary>
-        /// Disposes the main window with its folder watcher stopped and once its tile loader thread has ended: a
+        /// Disposes the main window with its folder watcher stopped and once its tile loader thread and scroll worker have ended: a
         /// watcher event (the test folder is deleted next) or a loader that comes after the window is gone works
         /// on a disposed control, and its exception ends the test host.
         /// </summary>
         public static void DisposeMain(RALVIRIX.ME2.src.frmMain form)
         {
             Find<FileSystemWatcher>(form, "fileWatcher").EnableRaisingEvents = false;
+            WaitForTiles(form);
+            form.Dispose();
+        }
+
+        /// <summary>
+        /// Pumps the message loop until the tile loader thread and the scroll worker have ended. A window test
+        /// must not end before the worker has: xunit waits for every worker started under its test context, and
+        /// this one ends only through the window's message loop, which nothing pumps once the test has returned.
+        /// </summary>
+        public static void WaitForTiles(RALVIRIX.ME2.src.frmMain form)
+        {
             var tiles = Find<RALVIRIX.ME2.src.FlowLayoutControl>(form, "flwPicture");
             WaitFor(() =>
             {
                 Thread loader = Find<Thread>(tiles, "_thread");
-                return loader == null || !loader.IsAlive;
+                return (loader == null || !loader.IsAlive) && !Find<System.ComponentModel.BackgroundWorker>(tiles, "bgwDrawThumbnail").IsBusy;
             });
-            form.Dispose();
         }
 
         public static string NewDir()
