@@ -221,8 +221,8 @@ namespace RALVIRIX.ME2.src
                 //if drawing mode then drawing
                 if (_isScroll == false && _isDrawStop == false)
                 {
-                    // A loader that is still running or waiting is left alone. _isRedraw makes it
-                    // invalidate when done, which starts a loader for the current range.
+                    // A loader that is still running is left alone. _isRedraw makes it invalidate
+                    // when done, which starts a loader for the current range.
                     // _isDrawing is set before the start, so a StopDraw right after it waits for
                     // the new loader.
                     if (this._thread == null || this._thread.ThreadState == System.Threading.ThreadState.Stopped)
@@ -232,7 +232,7 @@ namespace RALVIRIX.ME2.src
                         this._isDrawing = true;
                         this._thread.Start();
                     }
-                    else if (this._thread.ThreadState != System.Threading.ThreadState.Running && this._thread.ThreadState != System.Threading.ThreadState.WaitSleepJoin)
+                    else if (this._thread.ThreadState != System.Threading.ThreadState.Running)
                     {
                         this._thread.Abort();
                         this._thread = new System.Threading.Thread(DrawThumbnailImage);
